@@ -1,0 +1,29 @@
+using UnityEngine;
+
+using ObleDor.Data;
+using ObleDor.Treasures;
+using UnityEngine.UIElements;
+
+public class MainMenuSceneManager : BaseSceneManager<MainMenuSceneManager> {
+    [SerializeField] private MainMenuUI mainMenuUI;
+
+    private BodyData bodyData = null;
+    private Department selectedDepartment = Department.GroceryDryGoods;
+
+    public BodyData BodyData { get => bodyData; set => bodyData = value; }
+    public Department SelectedDepartment { get => selectedDepartment; set => selectedDepartment = value; }
+
+    /// <summary>
+    /// Marks loading finished before the state controller loads its start state.
+    /// </summary>
+    protected override void OnStart() {
+        FinishedLoading();
+        stateController.LoadStartState();
+    }
+
+    public void StartNewGame() {
+        // Always starts in GroceryDryGoods and ignores SelectedDepartment; bodyData may still be
+        // null if nothing set it.
+        GameController.Instance.StartNewGame(bodyData, Department.GroceryDryGoods, false);
+    }
+}

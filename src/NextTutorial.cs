@@ -1,0 +1,10 @@
+using ObleDor.Data;
+
+public enum NextTutorial
+{
+    /// <summary>
+    /// None is zero, so by default no tutorial follows.
+    /// </summary>
+    None,
+    InteractionGuide,
+}
