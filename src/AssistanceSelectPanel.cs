@@ -21,7 +21,7 @@ public class AssistanceSelectPanel : MonoBehaviour
     [ContextMenu("Test")]
     public void Test()
     {
-        selectAssociateUI.OpenSelectAssistance("Test", 2);
+        selectAssociateUI.OpenSelectAssistance("Test", 2, null);
     }
 
     /// <summary>

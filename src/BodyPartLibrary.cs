@@ -65,11 +65,11 @@ public class BodyPartLibrary : Library<BodyPartLibrary>
         }
     }
 
-    /// <summary>
-    /// Array overload has an empty body, so heads, tops, bottoms, hairs and skin materials reach
-    /// the flat lists only if another path adds them.
-    /// </summary>
     private void ValidateItems<T>(T[] items, List<T> container) where T : Object {
+        foreach (T item in items)
+        {
+            ValidateItems(item, container);
+        }
     }
 
     private void ValidateItems<T>(T item, List<T> container) where T : Object

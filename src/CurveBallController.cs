@@ -47,7 +47,7 @@ public class CurveBallController : MonoBehaviour
 
     public void Init()
     {
-        gameController = Data.Singleton<GameController>.Instance;
+        gameController = Singleton<GameController>.Instance;
         gameController.EventManager.AddListener<System.Action>("timeUpdated", OnTimeUpdated);
         gameController.EventManager.AddListener<System.Action>("lunchStarted", OnLunchStarted);
         gameController.EventManager.AddListener<System.Action>("lunchFinished", OnLunchFinished);
@@ -612,9 +612,9 @@ public class CurveBallController : MonoBehaviour
 
             gameProfile.activeAsmTasks.Add(task);
             gameController.EventManager.SendEvent("asmTaskAdded");
-            if (Data.Singleton<GameSceneManager>.IsActive)
+            if (Singleton<GameSceneManager>.IsActive)
             {
-                Data.Singleton<GameSceneManager>.Instance.EventManager.SendEvent("asmTaskAdded");
+                Singleton<GameSceneManager>.Instance.EventManager.SendEvent("asmTaskAdded");
             }
 
             // A new note means a longer wait, asmNoteNewNoteDelay, while a failed roll waits

@@ -79,8 +79,7 @@ public class CustomerHandheldScreen : HandheldScreen
 
   private void OnFailPersonalShopper()
   {
-    // Declining personal shopping is reported as a success of that curve ball.
-    gameController.CurveBallController.CustomerPersonalShopperCurveBall.Success(customer);
+    gameController.CurveBallController.CustomerPersonalShopperCurveBall.Fail(customer);
   }
 
   public void OnAssist()

@@ -48,7 +48,7 @@ public class CustomerKid : BaseCustomerCharacter
         if (gameController.GameProfile.GetCustomerData(customerData.parentId, out parentData))
         {
             // A kid reuses the parent's skin when it can be found, or else gets a random one.
-            int skinIdx = Library<BodyPartLibrary>.Instance.GetSkinIndex(parentData.bodyData);
+            int skinIdx = ObleDor.Data.Library<BodyPartLibrary>.Instance.GetSkinIndex(parentData.bodyData);
             if (-1 != skinIdx)
             {
                 characterBody.CreateBody(bodyOptions, skinIdx);

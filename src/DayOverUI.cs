@@ -91,7 +91,7 @@ public class DayOverUI : MonoBehaviour
     // Advancing needs three things: the controller's check passes, a promotion target is set, and
     // that target is one of the available departments.
     return gameController.CheckCanAdvance() && 
-           properties.promoteDepartment != Department.INVALID &&
+           properties.promoteDepartment != Department.Invalid &&
            GameSettings.AvailableDepartments.Contains(properties.promoteDepartment);
   }
   private void OpenGroceryTutorial()
@@ -143,11 +143,14 @@ public class DayOverUI : MonoBehaviour
       return false;
     }
 
-    // Stocked, Reselect and Finalized all count as stocked for the bonus. Any other state, or no
-    // activity data, does not.
+    // Stocked, its results, Reselect, a restocked reselection and Finalized all count as stocked
+    // for the bonus. Any other state, or no activity data, does not.
     switch (endCap.activityData.activityState)
     {
       case StoreSectionActivityState.Stocked:
+      case StoreSectionActivityState.ResultsPerforming:
+      case StoreSectionActivityState.ResultsUnderperforming:
+      case StoreSectionActivityState.ReStockedUnderperforming:
       case StoreSectionActivityState.Reselect:
       case StoreSectionActivityState.Finalized:
         return true;
@@ -164,7 +167,7 @@ public class DayOverUI : MonoBehaviour
     if (CanAdvance())
     {
       GameProperties.DepartmentProperties properties = gameController.DepartmentProperties;
-      if (properties.promoteDepartment != Department.INVALID)
+      if (properties.promoteDepartment != Department.Invalid)
       {
         gameController.PromoteToDepartment(properties.promoteDepartment);
         return;

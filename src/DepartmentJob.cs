@@ -551,7 +551,6 @@ public abstract class DepartmentJob : MonoBehaviour
             switch (overstockData.reason)
             {
                 default:
-                case InventoryOverstockReason.Accidental:
                     frontAmount = Random.Range(0, productData.shelfCap);
                     break;
                 case InventoryOverstockReason.Overstocked:
@@ -620,7 +619,7 @@ public abstract class DepartmentJob : MonoBehaviour
         salesScore += processCvpCount * taskScores.processCvpSalesScore;
 
         oscaScore += priceChangeCount * taskScores.changePriceOscaScore;
-        oscaScore += priceChangeCount * taskScores.changePriceSalesScore;        
+        salesScore += priceChangeCount * taskScores.changePriceSalesScore;        
 
         oscaScore += filloutCount * taskScores.fillOutOscaScore;
         salesScore += filloutCount * taskScores.fillOutSalesScore;
@@ -644,7 +643,7 @@ public abstract class DepartmentJob : MonoBehaviour
         salesScore += plantsNeedingProcessCount * taskScores.processCvpSalesScore;
 
         oscaScore += priceNeededCount * taskScores.changePriceOscaScore;
-        oscaScore += priceNeededCount * taskScores.changePriceSalesScore;
+        salesScore += priceNeededCount * taskScores.changePriceSalesScore;
 
         oscaScore += sectionWorkNeededCount * taskScores.sectionWorkOscaScore;
 

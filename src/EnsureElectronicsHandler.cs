@@ -1,6 +1,5 @@
 using UnityEngine;
 using ObleDor.Data;
-using Components;
 
 public class EnsureElectronicsHandler : MonoBehaviour {
 	public const string EnsureElectronicsIndicatorType = "ensureElectronics";

@@ -158,12 +158,10 @@ public class GameController : Singleton<GameController>
     private void LoadScene(string scene)
     {
         isFinishedLoading = false;
+        targetScene = scene;
         // The loading screen polls FinishedSceneLoad. It starts the load through _LoadScene and
         // marks the profile dirty when it closes, which saves the new store area.
         loadingScreen.Open(FinishedSceneLoad, _LoadScene, null, MarkGameProfileDirty);
-        // The target is assigned after Open. This works only if the loading screen calls
-        // _LoadScene later rather than during Open.
-        targetScene = scene;
     }
 
     private void _LoadScene()
@@ -526,9 +524,8 @@ public class GameController : Singleton<GameController>
                     taskString += correctly ? "Cap Bins" : "Cap Bins Fail";
                     break;
                 case DailyTaskType.StockPicks:
-                    // A correct Stock Picks result uses the OSCA score value for sales as well.
                     ss = correctly
-                        ? departmentTaskScores.stockPicksOscaScore
+                        ? departmentTaskScores.stockPicksSalesScore
                         : departmentTaskScores.stockPicksSalesPenalty;
                     os = correctly
                         ? departmentTaskScores.stockPicksOscaScore
@@ -1336,7 +1333,7 @@ public class GameController : Singleton<GameController>
             int totalDayCount = gameProfile.TotalDays;
             // Only endcaps already Stocked get a result. Endcaps still waiting on selection or
             // stock keep their state. If none are underperforming, the activity is marked
-            // Completed.
+            // Success.
             if (totalDayCount >= gameProfile.merchandisingResultsDay)
             {
                 List<StoreSectionInfo> endcaps = GetDepartmentData().endcaps;
@@ -1359,7 +1356,7 @@ public class GameController : Singleton<GameController>
 
                 gameProfile.merchandisingActivityState = hasUnderperforming
                     ? MerchandisingActivityState.Underperforming
-                    : MerchandisingActivityState.Completed;
+                    : MerchandisingActivityState.Success;
             }
         }
     }
@@ -1447,7 +1444,7 @@ public class GameController : Singleton<GameController>
 
                 gameProfile.merchandisingActivityState = hasUnderPerforming
                     ? MerchandisingActivityState.Underperforming
-                    : MerchandisingActivityState.Completed;
+                    : MerchandisingActivityState.Success;
                 break;
         }
     }

@@ -919,7 +919,7 @@ public class GameSceneManager : BaseSceneManager<GameSceneManager> {
 	}
 
 	private void OnTimeUpdated() {
-		if (GameScene.Unknown == gameProfile.currentStoreArea) {
+		if (GameScene.MainMenu == gameProfile.currentStoreArea) {
 			Debug.Log("Main menu?");
 			return;
 		}

@@ -41,6 +41,7 @@ public class HandheldUI : MonoBehaviour
 	private Animator animator;
 	[SerializeField] private float closeDelay = 0.75f;
 	private bool closing;
+	private Coroutine closeCoroutine;
 	#endregion
 	#region Properties
 	public SectionHandheldScreen SectionHandheldScreen
@@ -176,7 +177,7 @@ public class HandheldUI : MonoBehaviour
 			// Without this it would hide the handheld that was just reopened.
 			if (closing)
 			{
-				CancelInvoke();
+				StopCoroutine(closeCoroutine);
 				closing = false;
 				animator.Rebind();
 				blocker.SetActive(false);
@@ -215,7 +216,7 @@ public class HandheldUI : MonoBehaviour
 		ObleDor.Audio.AudioManager.PlayAudio(closeSfx);
 		blocker.SetActive(true);
 		closing = true;
-		StartCoroutine(CoroutineUtil.InvokeRealtime(TrueClose, closeDelay));
+		closeCoroutine = StartCoroutine(CoroutineUtil.InvokeRealtime(TrueClose, closeDelay));
 	}
 
 	private void TrueClose()

@@ -73,7 +73,7 @@ public class JalvaviaCheerPlayState : PlayState
 			c.Cheer(true);
 		}
 		AudioManager.SwapMusic(cheerMusic);
-		AudioManager.SwapAmbience();
+		AudioManager.StopAmbience();
 		gameSceneManager.CameraControls.JumpLookAtTarget(base.transform);
 		// Realtime timers because game time is off during the cheer.
 		squiglyCoroutine = StartCoroutine(CoroutineUtil.InvokeRealtime(Squigly, squiglyTime));

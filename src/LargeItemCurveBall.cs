@@ -21,7 +21,7 @@ public class LargeItemCurveBall : ACurveBallBase, IValidateSelectAssociate
     /// </summary>
     public override bool CanDoCurveball()
     {
-        if (gameController.DepartmentProperties.largeItemType != LargeItemType.None)
+        if (gameController.DepartmentProperties.largeItemType != LargeItemType.Invalid)
         {
             int workersAvailable = CalculateWorkersAvailable();
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 
 using ObleDor.Data;
-using ObleDor.Treasures;
-using UnityEngine.UIElements;
 
 public class MainMenuSceneManager : BaseSceneManager<MainMenuSceneManager> {
     [SerializeField] private MainMenuUI mainMenuUI;
@@ -22,8 +20,7 @@ public class MainMenuSceneManager : BaseSceneManager<MainMenuSceneManager> {
     }
 
     public void StartNewGame() {
-        // Always starts in GroceryDryGoods and ignores SelectedDepartment; bodyData may still be
-        // null if nothing set it.
-        GameController.Instance.StartNewGame(bodyData, Department.GroceryDryGoods, false);
+        // bodyData may still be null if nothing set it.
+        GameController.Instance.StartNewGame(bodyData, selectedDepartment, false);
     }
 }

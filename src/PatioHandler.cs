@@ -59,7 +59,7 @@ public class PatioHandler : MonoBehaviour, IValidateSelectAssociate {
     private bool IsWateringLate() {
         WateringScheduledData nextSchedule;
         if(gameController.GameProfile.GetNextWateringSchedule(out nextSchedule)) {
-            return nextSchedule.wateringTime >= GameTime.Time || (nextSchedule.wateringTime < (GameTime.Time + 5));
+            return nextSchedule.wateringTime >= GameTime.Time && (nextSchedule.wateringTime < (GameTime.Time + 5));
         }
         return false;
     }

@@ -118,7 +118,7 @@ public class PlantsDeliveryCoordinatorProcess : ACoordinatorProcess
 
     /// <summary>
     /// Recruits one character: its task deadline becomes the delivery finish time, then it is given
-    /// the delivery task and told delivery has started.
+    /// the delivery task and only then sent walking, since giving the task cancels any walk.
     /// </summary>
     private void AddWorkingCharacter(WorkingCharacter workingCharacter)
     {
@@ -129,10 +129,10 @@ public class PlantsDeliveryCoordinatorProcess : ACoordinatorProcess
         // Change completion time according to PlantsDelivery
         workingCharacter.InteractionBrain.taskCompletionTime = gameProperties.PlantsDeliveryFinishTime;
 
+        workingCharacter.StartPlantDelivery();
+
         // Tell the character to do the task
         workingCharacter.TaskHandler.DoPlantDelivery();
-
-        workingCharacter.StartPlantDelivery();
     }
 
     /// <summary>

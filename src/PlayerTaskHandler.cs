@@ -165,7 +165,7 @@ public class PlayerTaskHandler : BaseTaskHandler
         SetActionTimes(totalSeconds, totalSeconds / fillOutAisle.AisleData.FilloutCount);
         // The player moves between random sections of the aisle, one pass per fillout, until the
         // game clock reaches the end time.
-        DoMultipleAction(GameTime.Time + totalGameMinutes, fillOutAisle.AisleData.FilloutCount, Library<TaskInteractionList>.Instance.FilloutsInteraction, GetNextSectionInAisle, GetCutActionTime, OnFilloutPassFinished );
+        DoMultipleAction(GameTime.Time + totalGameMinutes, fillOutAisle.AisleData.FilloutCount, Library<TaskInteractionList>.Instance.FilloutsInteraction, GetNextSectionInAisle, GetCutActionTime, OnFilloutPassFinished, null);
         fillOutAisle.DoFillout();
         gameSceneManager.EventManager.SendEvent("CharacterObserver.followCharacterEvent");
     }
@@ -212,13 +212,13 @@ public class PlayerTaskHandler : BaseTaskHandler
             Library<TaskInteractionList>.Instance.WateringInteraction,
             GetNextSectionInWaterAisle,
             GetCutActionTime,
-            OnWateringPassFinished );
+            OnWateringPassFinished, null);
     }
 
     private void OnWateringFinished()
     {
         TaskFinished();
-        gameController.FinishedWatering();
+        gameController.FinishedWatering(true);
     }
 
     public void SetActionTimes(float totalTime, float actionTime)
@@ -278,7 +278,7 @@ public class PlayerTaskHandler : BaseTaskHandler
     private void OnRegisterTaskFinish()
     {
         TaskFinished();
-        gameController.FinishedRegister();
+        gameController.FinishedRegister(true);
         // The controller is told the shift is done before the player leaves the register.
         register.LeaveStaff(playerCharacter);
     }
@@ -582,7 +582,7 @@ public class PlayerTaskHandler : BaseTaskHandler
             Library<TaskInteractionList>.Instance.GoBacksInteraction, 
             GetNextTargetForGoBacks, 
             GetCutActionTime, 
-            OnGoBacksPassFinished);
+            OnGoBacksPassFinished, null);
         gameSceneManager.EventManager.SendEvent("CharacterObserver.followCharacterEvent");
     }
 
@@ -616,7 +616,7 @@ public class PlayerTaskHandler : BaseTaskHandler
             Library<TaskInteractionList>.Instance.StockPlantsInteraction, 
             GetNextSectionInWaterAisle, 
             GetCutActionTime, 
-            OnStockPlantsPassFinished );
+            OnStockPlantsPassFinished, null);
         // The patio view refreshes every update while stocking runs, and the finish callback
         // removes this handler.
         onUpdate += UpdatePatioHandler;
@@ -625,7 +625,7 @@ public class PlayerTaskHandler : BaseTaskHandler
     private void OnStockPlantsFinished()
     {
         TaskFinished();
-        gameController.FinishedStockPlants();
+        gameController.FinishedStockPlants(true);
         gameSceneManager.PatioHandler.RefreshState();
         onUpdate -= UpdatePatioHandler;
     }
@@ -677,7 +677,7 @@ public class PlayerTaskHandler : BaseTaskHandler
             Library<TaskInteractionList>.Instance.EnsureElectronicsInteraction,
             GetNextTargetForEnsureElectronics,
             GetCutActionTime,
-            OnEnsureElectronicsPassFinished);
+            OnEnsureElectronicsPassFinished, null);
         
         // Here the timed action starts after the passes, the reverse of the other multi-pass
         // tasks.
@@ -691,7 +691,7 @@ public class PlayerTaskHandler : BaseTaskHandler
     {
         TaskFinished();
         
-        gameController.FinishedEnsureElectronics();
+        gameController.FinishedEnsureElectronics(true);
         ClearEnsureElectronics();
     }
 }

@@ -64,7 +64,7 @@ public class SelectAssociatePanel: MonoBehaviour
         foreach(var associate in associates)
         {
             if (!CheckAssociateAvailablity(associate.AssociateData, allowActiveTasks)) continue;
-            if (noAssignments && associate.AssociateData.assignment != DailyTaskType.None) continue;
+            if (noAssignments && associate.AssociateData.assignment != DailyAssignment.None) continue;
             // The optional validator set by the popup can veto any associate after the built-in
             // filters.
             if (selectAssociateUI.ValidateSelect != null && !selectAssociateUI.ValidateSelect.ValidateAssociate(associate)) continue;

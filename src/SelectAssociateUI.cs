@@ -347,7 +347,7 @@ public class SelectAssociateUI : SimplePopup
             show = false;
         }
 
-        if(noAssignments && profile.playerAssignment != DailyTaskType.None)
+        if(noAssignments && profile.playerAssignment != DailyAssignment.None)
         {
             show = false;
         }

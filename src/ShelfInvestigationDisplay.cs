@@ -18,13 +18,13 @@ public class ShelfInvestigationDisplay : MonoBehaviour
         GameObject[] displays = null;
         switch(cartData.reason)
         {
-            case Concept.Data.InventoryOverstockReason.Plugged:
+            case InventoryOverstockReason.Plugged:
                 displays = pluggedDisplays;
                 break;
-            case Concept.Data.InventoryOverstockReason.MissingLabel:
+            case InventoryOverstockReason.MissingLabel:
                 displays = missingLabelDisplays;
                 break;
-            case Concept.Data.InventoryOverstockReason.Overstocked:
+            case InventoryOverstockReason.Overstocked:
                 displays = stockedDisplays;
                 break;
         }

@@ -112,10 +112,10 @@ public class StoreData : ScriptableObject
         LoadStoreSections(storeSaveData, storeDepartmentData.features);
         LoadStoreSections(storeSaveData, storeDepartmentData.plants);
         LoadStoreSections(storeSaveData, storeDepartmentData.displays);
-        // Task targets and spill ids are not restored here, although the save records task
-        // targets.
+        // Spill ids are not restored here.
         LoadBackRoomSections(storeSaveData, storeDepartmentData.bins);
         LoadStoreAisles(storeSaveData, storeDepartmentData.aisles);
+        LoadStoreTaskTargets(storeSaveData, storeDepartmentData.storeTaskTargetData);
         LoadWaterAreas(storeSaveData, storeDepartmentData.waterAreas);
         LoadCashRegisters(storeSaveData, storeDepartmentData.registers);
     }
@@ -162,6 +162,19 @@ public class StoreData : ScriptableObject
         }
     }
 
+    private void LoadStoreTaskTargets(StoreSaveData storeSaveData, StoreTaskTargetData[] arr)
+    {
+        StoreTaskTargetSaveData storeTaskTargetSaveData;
+
+        foreach (StoreTaskTargetData item in arr)
+        {
+            if (!string.IsNullOrEmpty(item.id) && storeSaveData.TryGetStoreTaskTargetData(item.id, out storeTaskTargetSaveData))
+            {
+                item.Copy(storeTaskTargetSaveData);
+            }
+        }
+    }
+
     /// <summary>
     /// The saved water area comes back as the same type as the live one, so Copy reads straight
     /// from it.
@@ -201,7 +214,7 @@ public class StoreData : ScriptableObject
     /// </summary>
     public bool GetSectionInfo(StoreSection storeSection, out StoreSectionInfo storeSectionInfo)
     {
-        return GetSectionInfo(Data.Singleton<GameController>.Instance.GetDepartmentData(), storeSection, out storeSectionInfo);
+        return GetSectionInfo(ObleDor.Data.Singleton<GameController>.Instance.GetDepartmentData(), storeSection, out storeSectionInfo);
     }
 
     /// <summary>

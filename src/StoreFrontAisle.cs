@@ -52,7 +52,7 @@ public class StoreFrontAisle : AInteractableAisle
         }
         else if (aisleData.NeedsIndicator && null == indicator)
         {
-            indicator = Data.Singleton<GameSceneManager>.Instance.IndicatorLayer.GetIndicator(FilloutIndicator, indicatorTransform, Vector3.zero, OpenScreen);
+            indicator = Singleton<GameSceneManager>.Instance.IndicatorLayer.GetIndicator(FilloutIndicator, indicatorTransform, Vector3.zero, OpenScreen);
         }
     }
 
@@ -68,7 +68,7 @@ public class StoreFrontAisle : AInteractableAisle
 
     public override void OpenScreen()
     {
-        Data.Singleton<GameSceneManager>.Instance.HandheldUi.StoreFrontAisleScreen.Open(this);
+        Singleton<GameSceneManager>.Instance.HandheldUi.StoreFrontAisleScreen.Open(this);
     }
 
     /// <summary>

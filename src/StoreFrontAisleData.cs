@@ -23,7 +23,7 @@ public class StoreFrontAisleData
 
     public bool NeedsIndicator
     {
-        get { return NeedsFillout && !Data.Singleton<GameSceneManager>.Instance.IsAssociateTarget(this); }
+        get { return NeedsFillout && !ObleDor.Data.Singleton<GameSceneManager>.Instance.IsAssociateTarget(this); }
     }
 
     public int FilloutCount

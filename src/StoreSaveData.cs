@@ -137,6 +137,11 @@ public class StoreSaveData
         return backRoomSections.TryGetValue(id, out retSaveData);
     }
 
+    public bool TryGetStoreTaskTargetData(string id, out StoreTaskTargetSaveData retSaveData)
+    {
+        return storeTargetSaveData.TryGetValue(id, out retSaveData);
+    }
+
 
     public bool TryGetWaterAreaData(string id, out WaterAreaData retSaveData)
     {

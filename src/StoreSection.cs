@@ -1,10 +1,7 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.Events;
-using ObleDor.Camera;
 using ObleDor.Data;
-using ObleDor.Pooling;
-using ObleDor.Utility;
 
 /// <summary>
 /// Component on a scene object to manage a display area for products

@@ -12,5 +12,9 @@ public enum StoreSectionActivityState
     NeedsStock,
     Stocked,
     Reselect,
-    Finalized
+    Finalized,
+    ResultsPerforming,
+    ResultsUnderperforming,
+    ReStocked,
+    ReStockedUnderperforming
 }

@@ -1,7 +1,6 @@
 using System;
 
 using Newtonsoft.Json;
-using ObleDor.Treasures;
 
 /// <summary>
 /// Save form holding only the runtime salesFloorTask of a target.

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using Newtonsoft.Json;
-using ObleDor.Resources;
 
 public static class StringDictionary
 {

@@ -53,7 +53,7 @@ public class TrainAssociatePanel: MonoBehaviour
         {
             if (!associate.AvailableForTask) continue;
             if (associate.AssociateData.GetSkillLevel(skill) < 3) continue;
-            if (noAssignments && associate.AssociateData.assignment != DailyTaskType.None) continue;
+            if (noAssignments && associate.AssociateData.assignment != DailyAssignment.None) continue;
             if (selectAssociateUI.ValidateSelect != null && !selectAssociateUI.ValidateSelect.ValidateAssociate(associate)) continue;
 
             list.Add(associate.AssociateData);

@@ -1,0 +1,76 @@
+// Stand-in for Unity's Animator and its assets: it keeps parameters, layer weights and the current state name; nothing animates.
+using System.Collections.Generic;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class RuntimeAnimatorController : Object { }
+
+    public class Avatar : Object { }
+
+    public struct AnimatorStateInfo { }
+
+    public abstract class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+
+    public class Animator : Behaviour
+    {
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public Avatar avatar;
+
+        [System.NonSerialized] Dictionary<int, object> parameters = new();
+        [System.NonSerialized] List<string> layers = new() { "Base Layer" };
+        [System.NonSerialized] Dictionary<int, float> layerWeights = new();
+
+        // The state last played (stand-in read).
+        public string currentState { get; private set; }
+
+        // CRC32 of the name, as Unity hashes it.
+        public static int StringToHash(string name)
+        {
+            uint crc = 0xFFFFFFFF;
+            foreach (byte b in Encoding.UTF8.GetBytes(name))
+            {
+                crc ^= b;
+                for (int k = 0; k < 8; k++) crc = (crc >> 1) ^ (0xEDB88320 & (uint)-(int)(crc & 1));
+            }
+            return (int)~crc;
+        }
+
+        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
+        public void SetBool(int id, bool value) => parameters[id] = value;
+        public void SetFloat(string name, float value) => parameters[StringToHash(name)] = value;
+        public void SetFloat(int id, float value) => parameters[id] = value;
+        public void SetInteger(string name, int value) => parameters[StringToHash(name)] = value;
+        public void SetInteger(int id, int value) => parameters[id] = value;
+        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
+        public void SetTrigger(int id) => parameters[id] = true;
+
+        // GetBool reads triggers too; a trigger stays set, since no transition consumes it.
+        public bool GetBool(string name) => GetBool(StringToHash(name));
+        public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && v is bool b && b;
+        public float GetFloat(string name) => parameters.TryGetValue(StringToHash(name), out var v) && v is float f ? f : 0f;
+        public int GetInteger(string name) => parameters.TryGetValue(StringToHash(name), out var v) && v is int i ? i : 0;
+
+        public void Play(string stateName) => currentState = stateName;
+
+        public void Rebind()
+        {
+            parameters.Clear();
+            layerWeights.Clear();
+            currentState = null;
+        }
+
+        // Layers are known by name once asked for; the base layer is 0.
+        public int GetLayerIndex(string layerName)
+        {
+            if (!layers.Contains(layerName)) layers.Add(layerName);
+            return layers.IndexOf(layerName);
+        }
+
+        public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
+        public float GetLayerWeight(int layerIndex) => layerWeights.TryGetValue(layerIndex, out var w) ? w : layerIndex == 0 ? 1f : 0f;
+    }
+}

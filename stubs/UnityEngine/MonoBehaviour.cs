@@ -1,0 +1,51 @@
+// Stand-in for Unity's engine types: MonoBehaviour (coroutines, Invoke by name) and ScriptableObject.
+using System.Collections;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    public class MonoBehaviour : Behaviour
+    {
+        internal bool awoken, started, onEnableCalled;
+        internal MethodInfo fixedUpdate, update, lateUpdate;
+
+        public Coroutine StartCoroutine(IEnumerator routine) => PlayerLoop.StartCoroutine(this, routine);
+
+        public void StopCoroutine(Coroutine routine)
+        {
+            if (routine is not null) routine.done = true;
+        }
+
+        public void StopCoroutine(IEnumerator routine) =>
+            PlayerLoop.coroutines.ForEach(c => c.done |= ReferenceEquals(c.owner, this) && ReferenceEquals(c.root, routine));
+
+        public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
+
+        public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
+
+        public void InvokeRepeating(string methodName, float time, float repeatRate) =>
+            PlayerLoop.invokes.Add(new PlayerLoop.Invocation { owner = this, method = methodName, time = Time.time + time, repeatRate = repeatRate });
+
+        public void CancelInvoke() => PlayerLoop.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
+        public void CancelInvoke(string methodName) => PlayerLoop.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
+        public bool IsInvoking() => PlayerLoop.invokes.Exists(i => ReferenceEquals(i.owner, this));
+        public bool IsInvoking(string methodName) => PlayerLoop.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName);
+    }
+
+    public class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
+        public static ScriptableObject CreateInstance(System.Type type) => (ScriptableObject)System.Activator.CreateInstance(type, true);
+    }
+
+    public class TextAsset : Object
+    {
+        string content;
+
+        public TextAsset() : this("") { }
+        public TextAsset(string text) { content = text; }
+
+        public string text => content;
+        public override string ToString() => content;
+    }
+}
