@@ -65,6 +65,8 @@ namespace UnityEngine
             Time.Reset();
             SceneManager.pending.Clear();
             PlayerPrefs.cache = null;
+            // Cached assets die with the run, so what still holds one (e.g. Library<T>.Instance) loads afresh.
+            foreach (Object asset in Resources.cache.Values) asset.destroyed = true;
             Resources.cache.Clear();
             Application.quitRequested = false;
         }

@@ -1,0 +1,222 @@
+using System.Reflection;
+using ObleDor.Data;
+using TMPro;
+using UnityEngine;
+
+public class DayOverAndHudTests : GameTest
+{
+    static T Field<T>(object owner, string name) =>
+        (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+
+    static string Text(object owner, string name) => Field<TMP_Text>(owner, name).text;
+
+    static string State => GameSceneManager.Instance.GetComponentInChildren<StateController>().CurrentStateName;
+
+    /// <summary>The clock reaches 16:00; the day-over summary opens.</summary>
+    static DayOverUI EndDay()
+    {
+        GameTime.End();
+        GameHost.Run(60);
+        return Find<DayOverUI>();
+    }
+
+    static void NextDay()
+    {
+        EndDay().OnAdvanceDay();
+        GameHost.Run(120);
+    }
+
+    [Fact]
+    public void DayOverRecordsTheDayShowsItAgainstTargetsAndStartsTheNext()
+    {
+        NewGame();
+        Game.AddOscaScore(250);
+
+        var dayOver = EndDay();
+
+        Assert.True(dayOver.gameObject.activeSelf);
+        var day = Assert.Single(Profile.dayDatas);
+        Assert.Equal((1, 1, Profile.oscaScore.WholeScore), (day.week, day.day, day.oscaScore));
+        Assert.Equal("Mon", Text(dayOver, "dayField"));
+        Assert.Equal($"{Game.OscaScore:N1}% <color=#E0E0E0>/ <color=#FDB930>85.0%</color>", Text(dayOver, "oscaField"));
+        Assert.Equal("0% <color=#E0E0E0>/ <color=#FDB930>+3.0%</color>", Text(dayOver, "salesField"));
+        Assert.True(Profile.tutorialGroceryDayOver);
+
+        dayOver.OnAdvanceDay();
+        GameHost.Run(120);
+
+        Assert.Equal((1, 2), (Profile.week, Profile.day));
+        Assert.Equal(GameTime.StartTime, GameTime.Time);
+        Assert.Single(Profile.dayDatas);
+    }
+
+    [Theory]
+    [InlineData(Department.GroceryDryGoods, 0, 0, 0, Department.LawnGarden)]
+    [InlineData(Department.GroceryDryGoods, -1, 0, 0, Department.GroceryDryGoods)]
+    [InlineData(Department.GroceryDryGoods, 0, -1, 0, Department.GroceryDryGoods)]
+    [InlineData(Department.GroceryDryGoods, 0, 0, -1, Department.GroceryDryGoods)]
+    [InlineData(Department.LawnGarden, 0, 0, 0, Department.LawnGarden)]
+    public void AdvancingPromotesOnlyWhenEveryScoreMeetsItsTargetAndAPromotionIsOpen(
+        Department department, int sales, int osca, int cff, Department expected)
+    {
+        NewGame(department);
+        var dayOver = EndDay(); // the day's last penalties are in before the scores are judged
+        var targets = Game.DepartmentProperties;
+        Game.AddSalesScore(targets.targetSalesScore - Profile.salesScore.WholeScore + sales);
+        Game.AddOscaScore(targets.targetOscaScore - Profile.oscaScore.WholeScore + osca);
+        Game.AddCffScore(targets.targetCffScore - Profile.cffScore.WholeScore + cff);
+
+        dayOver.OnAdvanceDay();
+        GameHost.Run(120);
+
+        bool promoted = expected != department;
+        Assert.Equal(expected, Profile.managingDepartment);
+        Assert.Equal(promoted ? 1 : 2, Profile.day);
+        Assert.Equal(promoted ? 0 : 1, Profile.dayDatas.Count);
+    }
+
+    [Theory]
+    [InlineData(false, MerchandisingActivityState.Success, StoreSectionActivityState.ResultsPerforming)]
+    [InlineData(true, MerchandisingActivityState.Underperforming, StoreSectionActivityState.ResultsUnderperforming)]
+    public void StockedEndCapResultsShowTheirSalesBonusOnTheResultsDay(
+        bool underperforming, MerchandisingActivityState activity, StoreSectionActivityState endcapState)
+    {
+        NewGame();
+        for (int i = 0; i < 3; i++)
+        {
+            NextDay(); // day 2 the activity starts, day 3 it stocks, day 4 its results are due
+        }
+        var endcap = Game.GetDepartmentData().endcaps.First(e => e.activityData != null);
+        endcap.activityData.activityState = StoreSectionActivityState.Stocked; // the player stocked it
+        endcap.activityData.score = 40;
+        endcap.activityData.underperforming = underperforming;
+
+        var dayOver = EndDay();
+
+        Assert.Equal(activity, Game.MerchandisingActivityState);
+        Assert.Equal(endcapState, endcap.activityData.activityState);
+        var bonus = Field<DayOverUI.BonusDisplay[]>(dayOver, "bonusDisplays")[0];
+        Assert.True(bonus.gameObject.activeSelf);
+        Assert.Equal("End Cap - Sales Bonus 40%", bonus.textField.text);
+    }
+
+    [Fact]
+    public void HandheldReportsAreFilledFromTheProfile()
+    {
+        NewGame();
+        NextDay();
+        var scene = GameSceneManager.Instance;
+        var handheld = scene.HandheldUi;
+        var menu = handheld.MainMenuHandheldScreen;
+
+        handheld.OpenMainMenu();
+        Assert.True(Field<GameObject>(menu, "reportsButton").activeSelf);
+        menu.OpenDailyProgress();
+        Assert.True(handheld.DailyProgressScreen.gameObject.activeSelf);
+        var progress = Field<DailyProgressDisplay>(handheld.DailyProgressScreen, "progressDisplay");
+        Assert.Equal($"{Profile.filloutsProgress.Percent * 100:N0}%", Text(progress, "fillOutsPercentText"));
+
+        menu.OpenPreviousReports();
+        var day = Profile.dayDatas[0];
+        Assert.Equal($"{day.OscaScore:N1}% <color=#E0E0E0>/ <color=#FDB930>85.0%</color>", Text(scene.ResultsUI, "oscaField"));
+        Assert.Equal(Game.DepartmentProperties.dailyRoutines.Count(r => day.GetTaskProgress(r.taskType)?.max > 0),
+            Field<ObleDor.UI.ContentPopulator>(scene.ResultsUI, "taskPopulator").ActiveCount);
+
+        menu.OpenDailyRoutine();
+        Assert.True(scene.DailyRoutineUI.gameObject.activeSelf);
+        Assert.NotEqual(0, Field<ObleDor.UI.ContentPopulator>(scene.DailyRoutineUI, "dailyRoutineItemDisplayPopulator").ActiveCount);
+
+        handheld.OpenMainMenu();
+        menu.OpenWatering();
+        Assert.Equal("Tuesday", Text(scene.WeatherScheduleUI, "dayText"));
+    }
+
+    [Fact]
+    public void HandheldReopenedDuringItsCloseDelayStaysOpen()
+    {
+        NewGame();
+        var handheld = GameSceneManager.Instance.HandheldUi;
+        handheld.OpenMainMenu();
+        handheld.Close();
+        GameHost.Run(5);
+
+        handheld.OpenMainMenu();
+        GameHost.Run(60);
+        Assert.True(handheld.gameObject.activeSelf);
+
+        handheld.Close();
+        GameHost.Run(60);
+        Assert.False(handheld.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void DayStartOpensTheControlsTutorialInTheTutorialStateAndHelpReplaysIt()
+    {
+        NewGame();
+        var tutorials = GameSceneManager.Instance.TutorialController;
+        var controls = Field<TutorialPopup>(tutorials, "playGuideTutorialPopup");
+
+        GameSceneManager.Instance.ContinueBeginningState(); // the intro is done: dayStarted
+        GameHost.Run(30);
+        Assert.True(Profile.tutorialControls);
+        Assert.True(controls.gameObject.activeSelf);
+        Assert.Equal(PlayState.GameStateTutorial, State);
+
+        controls.Close();
+        GameHost.Run(30);
+        Assert.False(controls.gameObject.activeSelf);
+        Assert.Equal(PlayState.GameStatePlay, State);
+
+        GameSceneManager.Instance.HelpPopup.OnHelpControls(); // replayed from help: no tutorial state
+        GameHost.Run(2);
+        Assert.True(controls.gameObject.activeSelf);
+        Assert.Equal(PlayState.GameStatePlay, State);
+    }
+
+    [Theory]
+    [InlineData(DailyTaskType.StockPicks, "BackRoom", true)]
+    [InlineData(DailyTaskType.StockPicks, "Stock", false)]
+    public void AnOutOfSequenceTaskWarnsOncePerFlag(DailyTaskType task, string step, bool warns)
+    {
+        NewGame();
+        var tutorials = GameSceneManager.Instance.TutorialController;
+
+        Assert.Equal(warns, tutorials.CheckOutOfSequence(task, step));
+        Assert.False(tutorials.CheckOutOfSequence(task, step));
+        Assert.Equal(warns ? 1 : 0, Profile.outOfSequenceTutorials.Count);
+    }
+
+    [Fact]
+    public void HudTextsFollowScoresMessagesAndChat()
+    {
+        NewGame(Department.LawnGarden); // no controls tutorial: the day plays on
+        var scene = GameSceneManager.Instance;
+        scene.ContinueBeginningState();
+        var hud = new GameObject("score");
+        hud.SetActive(false);
+        var score = hud.AddComponent<ScoreDisplay>();
+        var text = hud.AddComponent<TextMeshProUGUI>();
+        typeof(ScoreDisplay).GetField("scoreType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(score, ScoreType.Osca);
+        typeof(ScoreDisplay).GetField("textField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(score, text);
+        hud.SetActive(true);
+        GameHost.Run(2);
+        Assert.Equal($"{Mathf.Floor(Game.OscaScore)}%", text.text);
+
+        Game.AddOscaScore(250);
+        GameHost.Run(2);
+        Assert.Equal("250", Text(Find<PlayerScoreItem>(), "amountField"));
+        GameHost.Run(40);
+        Assert.Equal($"{Mathf.Floor(Game.OscaScore)}%", text.text);
+
+        scene.AddMessage("Lunch soon", MessageUIType.Positve);
+        Assert.Equal("Lunch soon", Text(Find<MessageDisplayItem>(), "textField"));
+        var chat = scene.PlayerCharacter.Chat("Over here!", 1f);
+        Assert.Equal("Over here!", Text(chat, "textField"));
+        GameHost.Run(60);
+        Assert.False(chat.gameObject.activeSelf);
+
+        var version = new GameObject("version").AddComponent<VersionDisplay>();
+        GameHost.Run(1);
+        Assert.Equal("1.0.0 (1) (Release) (2026-08-01)", version.GetComponent<TextMeshProUGUI>().text);
+    }
+}

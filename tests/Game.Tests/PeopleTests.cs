@@ -1,0 +1,180 @@
+using ObleDor.Data;
+
+public class PeopleTests : GameTest
+{
+    /// <summary>
+    /// A new Apparel game (no controls tutorial, no large items) playing after the player closes the
+    /// first day's intro, its CFF score above the floor so penalties show.
+    /// </summary>
+    static GameSceneManager Store()
+    {
+        NewGame(Department.Apparel);
+        Find<IntroUI>().Close();
+        GameHost.Run(30);
+        Profile.cffScore.Add(1000);
+        return GameSceneManager.Instance;
+    }
+
+    /// <summary>Sets the clock, then plays until it has ticked `minutes` times.</summary>
+    static void Clock(int time, int minutes = 1)
+    {
+        Game.GameTimeController.SetTime(time);
+        for (int i = 0; i < 3000 && GameTime.Time < time + minutes; i++)
+        {
+            GameHost.Run(1);
+        }
+    }
+
+    [Fact]
+    public void AssignAndTrainAnAssociateThroughThePopup()
+    {
+        var store = Store();
+        var trainee = store.Associates[0].AssociateData;
+        var trainer = store.Associates[1].AssociateData;
+        var skill = SkillResource.GetSkill(DailyTaskType.Watering);
+        trainer.skills[skill] = new SkillData(skill, 3, 0);
+        trainee.skills[skill] = new SkillData(skill, 1, 99);
+        var ui = store.SelectAssociateUI;
+
+        store.OpenWateringAssignment();
+        GameHost.Run(2);
+        Pick(ui.AssociateDisplays[0]);
+        ui.OnTrain();
+        // Only an associate at skill level 3 is listed as a trainer.
+        Pick(ui.AssociateDisplays[0]);
+        ui.OnTrainCommit();
+
+        Assert.Equal(DailyAssignment.Watering, trainee.assignment);
+        Assert.Equal(trainee.guid, Profile.wateringAssignedId);
+        Assert.Equal(trainee.guid, trainer.traineeId);
+
+        store.Associates[0].TrainingHandler.FinishTask(skill);
+        Assert.Equal(2, trainee.GetSkillLevel(skill));
+        Assert.Null(trainer.traineeId);
+    }
+
+    static void Pick(AssociateDisplay display)
+    {
+        display.Toggle.isOn = true;
+        display.OnToggle();
+    }
+
+    [Fact]
+    public void LunchBreakRunsAtLunchTimeAndSetsHadLunch()
+    {
+        var store = Store();
+        var associate = Profile.associates[0];
+        // Curve balls stop a set time before lunch; an associate past its lunch time goes.
+        Clock(GameTime.LunchStart - GameProperties.Instance.curveBallLunchEndTime, 0);
+        Assert.True(associate.OnLunch);
+        Clock(GameTime.LunchStart - 1);
+        Assert.Equal(DailyTaskType.Lunch, store.CurrentPlayerTask);
+        GameHost.Run(300);
+        Assert.True(Profile.hadLunch);
+        Assert.Equal(DailyTaskType.INVALID, store.CurrentPlayerTask);
+        Assert.True(associate.hadLunch);
+        Assert.False(associate.OnLunch);
+    }
+
+    [Fact]
+    public void CustomersSpawnAndAnIgnoredTenFootCustomerCostsCff()
+    {
+        var store = Store();
+        Assert.NotEmpty(Profile.customers);
+        var waiting = UnityEngine.Object.FindObjectsOfType<Customer>().Where(c => c.CustomerData.currentCurveBall == CustomerCurveBallType.TenFoot).ToList();
+        Assert.NotEmpty(waiting);
+        int cff = Profile.cffScore.WholeScore;
+
+        store.PlayerCharacter.Move(new UnityEngine.Vector3(30f, 0f, 0f));
+        GameHost.Run(30 * (int)(GameProperties.Instance.customerInteractPenaltyTime + 5));
+
+        Assert.All(waiting, c => Assert.Equal(CustomerCurveBallType.None, c.CustomerData.currentCurveBall));
+        Assert.Equal(cff + waiting.Count * Game.GetTaskScores().customerInteractCffPenalty, Profile.cffScore.WholeScore);
+    }
+
+    [Fact]
+    public void DecliningThePersonalShopperFailsTheCurveBall()
+    {
+        var store = Store();
+        var customer = Find<Customer>();
+        int cff = Profile.cffScore.WholeScore;
+        Game.CurveBallController.CustomerPersonalShopperCurveBall.Begin(customer);
+
+        customer.OpenCustomerScreen();
+        store.HandheldUi.CustomerHandheldScreen.OnPersonalShopperDisagree();
+        GameHost.Run(5);
+
+        Assert.Equal(CustomerCurveBallType.None, customer.CustomerData.currentCurveBall);
+        Assert.Equal(cff + Game.GetTaskScores().customerPersonalShopperCffPenalty, Profile.cffScore.WholeScore);
+    }
+
+    [Fact]
+    public void ASpillCurveBallBeginsAndFailsAtTheEndOfTheDay()
+    {
+        Store();
+        var properties = GameProperties.Instance;
+        properties.codeWhiteChance = properties.largeItemChance = properties.curveBallNoneChance = 0f;
+        int cff = Profile.cffScore.WholeScore;
+
+        Clock(Profile.curveBallSaveData.nextTimeCheck);
+        Assert.False(string.IsNullOrEmpty(Profile.spillLocationId));
+        Assert.True(Game.CurveBallController.ShouldBlockLunch());
+
+        Game.CurveBallController.EndDay();
+        Assert.False(Game.CurveBallController.ShouldBlockLunch());
+        Assert.True(Profile.cffScore.WholeScore < cff);
+    }
+
+    /// <summary>The roll weighs only curve balls that can happen: a large item (none in Apparel) never takes a slice.</summary>
+    [Theory]
+    [InlineData(0f, 1f, 0f, "spill")]
+    [InlineData(0f, 0f, 1f, "codeWhite")]
+    [InlineData(1f, 0f, 0f, null)]
+    public void TheCurveBallRollWeighsOnlyThoseThatCanHappen(float none, float spill, float codeWhite, string expected)
+    {
+        Store();
+        var properties = GameProperties.Instance;
+        properties.curveBallNoneChance = none;
+        properties.spillChance = spill;
+        properties.codeWhiteChance = codeWhite;
+        properties.largeItemChance = 100f;
+        int check = Profile.curveBallSaveData.nextTimeCheck;
+
+        Clock(check, 0);
+
+        bool spilled = !string.IsNullOrEmpty(Profile.spillLocationId);
+        bool slipped = Profile.customers.Any(c => c.currentCurveBall == CustomerCurveBallType.CodeWhite);
+        Assert.Equal(expected == "spill", spilled);
+        Assert.Equal(expected == "codeWhite", slipped);
+        if (expected == null)
+        {
+            Assert.Equal(check + properties.curveBallCheckTimeRate, Profile.curveBallSaveData.nextTimeCheck);
+        }
+    }
+
+    /// <summary>
+    /// An associate goes to lunch at its lunch time only when idle or on an interruptible task, and a
+    /// register associate only when the register's other worker is not on lunch.
+    /// </summary>
+    [Theory]
+    [InlineData(null, false, true)]
+    [InlineData(DailyTaskType.SectionWork, false, false)]
+    [InlineData(DailyTaskType.Register, false, true)]
+    [InlineData(null, true, false)]
+    public void AnAssociateGoesToLunchOnlyWhenFreeAndCovered(DailyTaskType? task, bool coverOnLunch, bool goes)
+    {
+        Store();
+        var associate = Profile.associates[0];
+        var other = Profile.associates[1];
+        var register = Game.GetDepartmentData().registers[0];
+        register.assignedId = associate.guid;
+        register.additionalAssignedId = other.guid;
+        associate.assignment = DailyAssignment.Register;
+        associate.taskData = task == null ? null : new TaskData(null, StoreTargetType.INVALID, GameTime.Time, GameTime.Time + 600, task.Value);
+        other.taskData = coverOnLunch ? new TaskData(null, StoreTargetType.INVALID, GameTime.Time, GameTime.Time + 600, DailyTaskType.Lunch) : null;
+
+        Clock(associate.lunchTime, 0);
+
+        Assert.Equal(goes, associate.OnLunch);
+    }
+}

@@ -1,0 +1,397 @@
+using System.Reflection;
+using ObleDor.Data;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.SceneManagement;
+using Object = UnityEngine.Object;
+
+/// <summary>
+/// Job 13, the store's daily tasks (fill-outs, price changes, section work, scan features, cap bins,
+/// stock picks, inventory overstock back and front, go-backs): each from its indicator through its
+/// handheld screen to the finish that clears its flag and counts its scores and progress; and the
+/// rules they rest on (the task sequence, score clamping, the day's plan and its budget).
+/// </summary>
+public class TaskTests : GameTest, IDisposable
+{
+    // Some tests change the game's properties (a static cache): each loads them afresh, and leaves them so.
+    public TaskTests() => FreshProperties();
+
+    void IDisposable.Dispose()
+    {
+        FreshProperties();
+        Dispose();
+    }
+
+    static void FreshProperties() => typeof(GameProperties).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
+
+    static GameSceneManager Scene => GameSceneManager.Instance;
+    static GameProperties.DepartmentTaskScores Scores => Game.GetTaskScores();
+    static int Sales => Profile.salesScore.WholeScore;
+    static int Osca => Profile.oscaScore.WholeScore;
+
+    [Theory]
+    [InlineData(DailyTaskType.PriceChanges)]
+    [InlineData(DailyTaskType.SectionWork)]
+    [InlineData(DailyTaskType.ScanFeatures)]
+    public void SectionTaskFromItsIndicatorClearsTheFlagAndScores(DailyTaskType kind)
+    {
+        Func<StoreSection, bool> needs = kind == DailyTaskType.PriceChanges ? s => s.NeedsChangePrice
+            : kind == DailyTaskType.SectionWork ? s => s.NeedsSectionWork : s => s.NeedsFeaturesScanned;
+        // The scan-features day is made the first day; the player shows these tasks on the ASM screen.
+        Play(Store, () => GameProperties.Instance.scanFeaturesDay = 1);
+        Profile.displayPriceChanges = Profile.displaySectionWork = Profile.displayScanFeatures = true;
+        Scene.EventManager.SendEvent(StoreSection.RecheckIndicators);
+        var section = Scene.Sections.First(needs);
+        int sales = Sales, osca = Osca;
+
+        Click(section);
+        var screen = Scene.HandheldUi.SectionHandheldScreen;
+        if (kind == DailyTaskType.PriceChanges) screen.OnChangePrices();
+        else if (kind == DailyTaskType.SectionWork) screen.OnSectionWork();
+        else screen.OnScanFeatures();
+        if (kind != DailyTaskType.PriceChanges) Scene.SelectAssociateUI.OnDoIt();
+        Assert.Equal(kind, Scene.CurrentPlayerTask);
+        GameHost.Run(360);
+
+        Assert.False(needs(section));
+        Assert.Equal(DailyTaskType.INVALID, Scene.CurrentPlayerTask);
+        Assert.Equal(1, Profile.GetTaskProgress(kind).current);
+        int salesScore = kind == DailyTaskType.PriceChanges ? Scores.changePriceSalesScore : 0;
+        int oscaScore = kind == DailyTaskType.PriceChanges ? Scores.changePriceOscaScore
+            : kind == DailyTaskType.SectionWork ? Scores.sectionWorkOscaScore : Scores.scanFeaturesOscaScore;
+        Assert.Equal(sales + salesScore, Sales);
+        Assert.Equal(osca + oscaScore, Osca);
+    }
+
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void CapBinScannedThenMovedOrLeftAsItShouldScores(bool leave)
+    {
+        var bin = BackRoomGame().First(b => b.NeedsScan && b.SectionInfo.ShouldBeLeftInBin == leave);
+        string target = bin.SectionInfo.capBinData.sectionTarget;
+        int sales = Sales, osca = Osca;
+
+        Get<Indicator>(bin, "scanIndicator").OnPointerClick(null);
+        Scene.HandheldUi.ScanHandheldScreen.OnScan();
+        GameHost.Run(180);
+        if (leave) Scene.HandheldUi.BinMoveScreen.OnLeave();
+        else Scene.HandheldUi.BinMoveScreen.OnMove();
+        GameHost.Run(120);
+
+        Assert.False(bin.NeedsScan);
+        Assert.False(bin.SectionInfo.NeedsCapBin);
+        Assert.Equal(!leave, Game.CartData.ContainsItem(target));
+        Assert.Equal(DailyTaskType.INVALID, Scene.CurrentPlayerTask);
+        Assert.Equal(1, Profile.capBinsProgress.current);
+        Assert.Equal(sales + Scores.capBinSalesScore, Sales);
+        Assert.Equal(osca + Scores.capBinOscaScore, Osca);
+    }
+
+    [Fact]
+    public void OverstockedCartScannedAndBinnedInTheBackScores()
+    {
+        BackRoomGame();
+        var cart = Object.FindObjectsOfType<OverstockCart>().First(c => c.Data.reason == InventoryOverstockReason.Overstocked);
+        var data = cart.Data;
+        int sales = Sales, osca = Osca;
+
+        Get<Indicator>(cart, "scanIndicator").OnPointerClick(null);
+        Scene.HandheldUi.ScanHandheldScreen.OnScan();
+        GameHost.Run(180);
+        Scene.HandheldUi.InvestigateOverstockScreen.OnBin();
+        GameHost.Run(180);
+
+        Assert.DoesNotContain(data, Profile.overstockCarts);
+        Assert.False(cart.gameObject.activeSelf);
+        Assert.Equal(1, Profile.inventoryOverstockProgress.current);
+        Assert.Equal(sales + Scores.inventoryOverstockSalesScore, Sales);
+        Assert.Equal(osca + Scores.inventoryOverstockOscaScore, Osca);
+    }
+
+    [Fact]
+    public void StockPickOfAMovedCapBinStocksItsSectionAndScoresSales()
+    {
+        Play(Store);
+        var bin = Game.GetDepartmentData().bins.First(b => b.NeedsCapBin && !b.ShouldBeLeftInBin);
+        var section = Scene.Sections.First(s => s.ID == bin.capBinData.sectionTarget);
+        // What moving the bin in the back room does.
+        Game.TransferToCart(bin);
+        Scene.EventManager.SendEvent(StoreSection.RecheckIndicators);
+        int sales = Sales, osca = Osca;
+
+        Click(section);
+        Scene.HandheldUi.SectionHandheldScreen.OnStockPicks();
+        Scene.SelectAssociateUI.OnDoIt();
+        GameHost.Run(360);
+
+        Assert.False(section.NeedsStock);
+        Assert.False(Game.CartData.HasItems);
+        Assert.Equal(1, Profile.stockPicksProgress.current);
+        // A correct pick adds the stock picks sales score to sales (issue 8 #1).
+        Assert.Equal(sales + Scores.stockPicksSalesScore, Sales);
+        Assert.Equal(osca + Scores.stockPicksOscaScore, Osca);
+    }
+
+    [Fact]
+    public void OverstockCartInvestigatedInTheBackIsFixedAtItsSectionInFront()
+    {
+        BackRoomGame();
+        var cart = Object.FindObjectsOfType<OverstockCart>().First(c => c.Data.reason != InventoryOverstockReason.Overstocked);
+        var data = cart.Data;
+        Get<Indicator>(cart, "scanIndicator").OnPointerClick(null);
+        Scene.HandheldUi.ScanHandheldScreen.OnScan();
+        GameHost.Run(180);
+        Scene.HandheldUi.InvestigateOverstockScreen.OnNow();
+        GameHost.Run(180);
+        Assert.True(data.startInvestigating);
+        Load(Store, () => Scene.ChangeScene(GameScene.Electronics));
+        var section = Scene.Sections.First(s => s.ID == data.sectionId);
+        int sales = Sales, osca = Osca;
+
+        Click(section);
+        Scene.HandheldUi.SectionHandheldScreen.OnInvestigateOverstock();
+        GameHost.Run(180);
+        if (data.reason == InventoryOverstockReason.Plugged) Scene.HandheldUi.HandleOverstockHandheldScreen.OnUplug();
+        else Scene.HandheldUi.HandleOverstockHandheldScreen.OnLabel();
+        GameHost.Run(180);
+
+        Assert.DoesNotContain(data, Profile.overstockCarts);
+        Assert.False(section.NeedsOverstockInvestigation);
+        Assert.Equal(1, Profile.inventoryOverstockProgress.current);
+        Assert.Equal(sales + Scores.inventoryOverstockSalesScore, Sales);
+        Assert.Equal(osca + Scores.inventoryOverstockOscaScore, Osca);
+    }
+
+    [Fact]
+    public void FillOutsOfAnAisleRunTheirPassesAndScore()
+    {
+        Play(Store);
+        var aisle = Object.FindObjectsOfType<StoreFrontAisle>().First(a => a.NeedsFillout);
+        int sales = Sales, osca = Osca;
+
+        Click(aisle);
+        Scene.HandheldUi.StoreFrontAisleScreen.OnFillOut();
+        Scene.SelectAssociateUI.OnDoIt();
+        GameHost.Run(600);
+
+        Assert.False(aisle.NeedsFillout);
+        Assert.Equal(DailyTaskType.INVALID, Scene.CurrentPlayerTask);
+        Assert.Equal(1, Profile.filloutsProgress.current);
+        Assert.Equal(sales + Scores.fillOutSalesScore, Sales);
+        Assert.Equal(osca + Scores.fillOutOscaScore, Osca);
+    }
+
+    [Fact]
+    public void GoBacksFromTheirIndicatorAreDoneForTheDayAndScore()
+    {
+        GoBacksHandler goBacks = null;
+        Play(() =>
+        {
+            Store();
+            goBacks = Put<GoBacksHandler>(new Vector3(0, 0, 2), ("department", Department.Electronics));
+        });
+        int sales = Sales, osca = Osca;
+
+        Click(goBacks);
+        Scene.HandheldUi.GoBacksHandheldScreen.OnDoGoBacks();
+        Scene.SelectAssociateUI.OnDoIt();
+        GameHost.Run(600);
+
+        Assert.True(Profile.completedGoBacks);
+        Assert.False(goBacks.gameObject.activeSelf);
+        Assert.Equal(DailyTaskType.INVALID, Scene.CurrentPlayerTask);
+        Assert.Equal(sales + Scores.goBacksSalesScore, Sales);
+        Assert.Equal(osca + Scores.goBacksOscaScore, Osca);
+    }
+
+    [Fact]
+    public void TasksAheadOfTheSequenceStepTakeLongerUntilTheStepsBeforeAreDone()
+    {
+        Play(Store);
+        int time = Game.DepartmentProperties.departmentTaskTimes.changePriceClockTime;
+        int late = Mathf.CeilToInt(time * (1 + GameProperties.Instance.outOfSequencePenaltyMod));
+        Assert.Equal("BackRoom", Profile.sequenceStep);
+        Assert.True(Game.InSequence(DailyTaskType.CapBins));
+        Assert.False(Game.InSequence(DailyTaskType.StockPicks));
+        Assert.Equal(late, PriceChangeTime());
+
+        // The back room done: its bins on the cart, its carts sent on to be investigated.
+        foreach (var bin in Game.GetDepartmentData().bins) Game.TransferToCart(bin);
+        Profile.overstockCarts.ForEach(cart => cart.startInvestigating = true);
+        Game.CheckSequence();
+        Assert.Equal("Stock", Profile.sequenceStep);
+        Assert.True(Game.InSequence(DailyTaskType.StockPicks));
+        Assert.Equal(late, PriceChangeTime());
+
+        // Stocking done: the cart picked and the carts fixed.
+        Game.CartData.cartData.Clear();
+        Profile.overstockCarts.Clear();
+        Game.CheckSequence();
+        Assert.Equal("SalesFloor", Profile.sequenceStep);
+        Assert.Equal(time, PriceChangeTime());
+    }
+
+    [Fact]
+    public void ScoresStayWithinTheirBounds()
+    {
+        Boot();
+        var props = GameProperties.Instance;
+        Game.FinishedTask("gain", props.salesScoreMax * 2, props.oscaMax * 2, props.cffMax * 2, true, false);
+        Assert.Equal((props.salesScoreMax, props.oscaMax, props.cffMax), (Sales, Osca, Profile.cffScore.WholeScore));
+        Game.Penalize("loss", -props.salesScoreMax * 2, -props.oscaMax * 2, -props.cffMax * 2);
+        Assert.Equal((props.salesScoreMin, props.oscaMin, props.cffMin), (Sales, Osca, Profile.cffScore.WholeScore));
+    }
+
+    [Fact]
+    public void APlannedDayHoldsTasksOfEachKindItPlans()
+    {
+        Boot();
+        Game.StartNewGame(null, Department.GroceryDryGoods);
+        var data = Game.GetDepartmentData();
+
+        Assert.Equal(Profile.priceChangesProgress.max, data.frontSections.Count(s => s.needsChangePrice));
+        Assert.Equal(Profile.sectionWorkProgress.max, data.frontSections.Count(s => s.needsSectionReview));
+        Assert.Equal(Profile.filloutsProgress.max, data.aisles.Count(a => a.NeedsFillout));
+        Assert.Equal(Profile.capBinsProgress.max, data.bins.Count(b => b.NeedsCapBin));
+        Assert.Equal(Profile.stockPicksProgress.max, data.bins.Count(b => b.NeedsCapBin && !b.ShouldBeLeftInBin));
+        Assert.Equal(Profile.inventoryOverstockProgress.max, Profile.overstockCarts.Count);
+        Assert.Contains(data.frontSections.Concat(data.endcaps), s => s.HasSalesFloorTask);
+        Assert.All(new[] { Profile.priceChangesProgress, Profile.sectionWorkProgress, Profile.filloutsProgress, Profile.capBinsProgress,
+            Profile.stockPicksProgress, Profile.inventoryOverstockProgress }, progress => Assert.True(progress.max > 0));
+    }
+
+    [Fact]
+    public void DayStartPenaltyCountsThePriceChangesSalesScoreAsSales()
+    {
+        Boot();
+        var props = GameProperties.Instance;
+        // Only price changes score, and the penalty takes their whole score, so it shows where it goes.
+        Game.DepartmentProperties.departmentTaskScores = new GameProperties.DepartmentTaskScores { changePriceSalesScore = 100 };
+        props.salesFloorTasks.ForEach(task => task.salesScore = task.oscaScore = task.cffScore = 0);
+        props.dayStartSalesPenaltyMod = props.dayStartSalesCarryOverPenaltyMod = 1;
+        Profile.salesScore.Add(props.salesScoreMax);
+        Profile.oscaScore.Add(props.oscaMax);
+
+        Game.DepartmentJob.StartDay();
+
+        Assert.True(Profile.priceChangesProgress.max > 0);
+        Assert.Equal(props.salesScoreMax - props.dayStartSalesPenalty - 100 * Profile.priceChangesProgress.max, Sales);
+        Assert.Equal(props.oscaMax - props.dayStartOscaPenalty, Osca);
+    }
+
+    /// <summary>
+    /// A new Electronics game (no controls tutorial) playing past its intro; fill adds content to the
+    /// store scene as its file would hold it, before runs after boot.
+    /// </summary>
+    static void Play(Action fill, Action before = null)
+    {
+        Boot();
+        before?.Invoke();
+        Load(fill, () => Game.StartNewGame(null, Department.Electronics));
+        Find<IntroUI>().Close();
+        GameHost.Run(30);
+    }
+
+    static void Load(Action fill, Action start)
+    {
+        UnityAction<Scene, LoadSceneMode> onLoaded = (scene, mode) => fill();
+        SceneManager.sceneLoaded += onLoaded;
+        start();
+        GameHost.Run(120);
+        SceneManager.sceneLoaded -= onLoaded;
+        // The player clicks away the tutorials the scene opens.
+        foreach (var popup in Object.FindObjectsOfType<TutorialPopup>())
+        {
+            popup.Close();
+        }
+        GameHost.Run(30);
+    }
+
+    /// <summary>The store scene's sections (front, end caps, features) and aisles, by the store data's ids.</summary>
+    static void Store()
+    {
+        var data = StoreData.Instance.GetDepartmentData(Department.Electronics);
+        int x = 0;
+        foreach (var (infos, type) in new[] { (data.frontSections, StoreSectionType.Standard), (data.endcaps, StoreSectionType.EndCap), (data.features, StoreSectionType.Feature) })
+        {
+            foreach (var info in infos)
+            {
+                Put<StoreSection>(new Vector3(x++, 0, 4), ("id", info.id), ("aisle", info.aisle), ("storeSectionType", type));
+            }
+        }
+        foreach (var aisle in data.aisles)
+        {
+            var put = Put<StoreFrontAisle>(new Vector3(x++ - 9, 0, 0), ("aisle", aisle.aisle));
+            Set(put, "indicatorTransform", put.transform);
+        }
+    }
+
+    /// <summary>A new game whose player has talked to the cap supervisor (that shows the bins) and gone to the back room; its bins.</summary>
+    static BackStockSection[] BackRoomGame()
+    {
+        Play(Store);
+        Profile.conversedWithCapSupervisor = true;
+        Load(BackRoom, () => Scene.ChangeScene(GameScene.BackRoom));
+        return Object.FindObjectsOfType<BackStockSection>();
+    }
+
+    /// <summary>The back room's bins, each with its overstock cart, and the spawner that shows the day's carts.</summary>
+    static void BackRoom()
+    {
+        int x = 0;
+        var carts = StoreData.Instance.GetDepartmentData(Department.Electronics).bins.Select(info =>
+        {
+            var bin = Put<BackStockSection>(new Vector3(x++, 0, 4), ("id", info.id), ("boxes", new GameObject[0]));
+            var cart = Put<OverstockCart>(new Vector3(x, 0, 2), ("targetBackstockSection", bin), ("boxes", new[] { new GameObject() }));
+            Set(cart, "interactableObject", cart.GetComponent<InteractableObject>());
+            Set(cart, "indicatorPosition", cart.transform);
+            return cart;
+        }).ToArray();
+        Put<OverstockCartSpawner>(Vector3.zero, ("carts", carts));
+    }
+
+    static int PriceChangeTime()
+    {
+        Game.GetPriceChangesTimes(-1, out int time, out _);
+        return time;
+    }
+
+    static void Click(object target) => Get<Indicator>(target, "indicator").OnPointerClick(null);
+
+    /// <summary>A scene object with its serialized fields set, standing where the player walks to it.</summary>
+    static T Put<T>(Vector3 position, params (string, object)[] fields) where T : Component
+    {
+        var go = new GameObject(typeof(T).Name);
+        go.SetActive(false);
+        go.transform.position = position;
+        foreach (var spot in new Component[] { go.AddComponent<InteractableObject>(), go.AddComponent<InteractableArea>() })
+        {
+            Set(spot, "targetPosition", go.transform);
+            Set(spot, "lookPosition", go.transform);
+        }
+        var component = go.AddComponent<T>();
+        foreach (var (name, value) in fields)
+        {
+            Set(component, name, value);
+        }
+        go.SetActive(true);
+        return component;
+    }
+
+    static T Get<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+
+    static void Set(object target, string name, object value)
+    {
+        for (var type = target.GetType(); type != null; type = type.BaseType)
+        {
+            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+            if (field != null)
+            {
+                field.SetValue(target, value);
+                return;
+            }
+        }
+        throw new MissingFieldException(target.GetType().Name, name);
+    }
+}
