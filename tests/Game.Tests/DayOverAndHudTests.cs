@@ -1,14 +1,10 @@
-using System.Reflection;
 using ObleDor.Data;
 using TMPro;
 using UnityEngine;
 
 public class DayOverAndHudTests : GameTest
 {
-    static T Field<T>(object owner, string name) =>
-        (T)owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
-
-    static string Text(object owner, string name) => Field<TMP_Text>(owner, name).text;
+    static string Text(object owner, string name) => Get<TMP_Text>(owner, name).text;
 
     static string State => GameSceneManager.Instance.GetComponentInChildren<StateController>().CurrentStateName;
 
@@ -95,7 +91,7 @@ public class DayOverAndHudTests : GameTest
 
         Assert.Equal(activity, Game.MerchandisingActivityState);
         Assert.Equal(endcapState, endcap.activityData.activityState);
-        var bonus = Field<DayOverUI.BonusDisplay[]>(dayOver, "bonusDisplays")[0];
+        var bonus = Get<DayOverUI.BonusDisplay[]>(dayOver, "bonusDisplays")[0];
         Assert.True(bonus.gameObject.activeSelf);
         Assert.Equal("End Cap - Sales Bonus 40%", bonus.textField.text);
     }
@@ -110,21 +106,21 @@ public class DayOverAndHudTests : GameTest
         var menu = handheld.MainMenuHandheldScreen;
 
         handheld.OpenMainMenu();
-        Assert.True(Field<GameObject>(menu, "reportsButton").activeSelf);
+        Assert.True(Get<GameObject>(menu, "reportsButton").activeSelf);
         menu.OpenDailyProgress();
         Assert.True(handheld.DailyProgressScreen.gameObject.activeSelf);
-        var progress = Field<DailyProgressDisplay>(handheld.DailyProgressScreen, "progressDisplay");
+        var progress = Get<DailyProgressDisplay>(handheld.DailyProgressScreen, "progressDisplay");
         Assert.Equal($"{Profile.filloutsProgress.Percent * 100:N0}%", Text(progress, "fillOutsPercentText"));
 
         menu.OpenPreviousReports();
         var day = Profile.dayDatas[0];
         Assert.Equal($"{day.OscaScore:N1}% <color=#E0E0E0>/ <color=#FDB930>85.0%</color>", Text(scene.ResultsUI, "oscaField"));
         Assert.Equal(Game.DepartmentProperties.dailyRoutines.Count(r => day.GetTaskProgress(r.taskType)?.max > 0),
-            Field<ObleDor.UI.ContentPopulator>(scene.ResultsUI, "taskPopulator").ActiveCount);
+            Get<ObleDor.UI.ContentPopulator>(scene.ResultsUI, "taskPopulator").ActiveCount);
 
         menu.OpenDailyRoutine();
         Assert.True(scene.DailyRoutineUI.gameObject.activeSelf);
-        Assert.NotEqual(0, Field<ObleDor.UI.ContentPopulator>(scene.DailyRoutineUI, "dailyRoutineItemDisplayPopulator").ActiveCount);
+        Assert.NotEqual(0, Get<ObleDor.UI.ContentPopulator>(scene.DailyRoutineUI, "dailyRoutineItemDisplayPopulator").ActiveCount);
 
         handheld.OpenMainMenu();
         menu.OpenWatering();
@@ -154,7 +150,7 @@ public class DayOverAndHudTests : GameTest
     {
         NewGame();
         var tutorials = GameSceneManager.Instance.TutorialController;
-        var controls = Field<TutorialPopup>(tutorials, "playGuideTutorialPopup");
+        var controls = Get<TutorialPopup>(tutorials, "playGuideTutorialPopup");
 
         GameSceneManager.Instance.ContinueBeginningState(); // the intro is done: dayStarted
         GameHost.Run(30);
@@ -196,8 +192,8 @@ public class DayOverAndHudTests : GameTest
         hud.SetActive(false);
         var score = hud.AddComponent<ScoreDisplay>();
         var text = hud.AddComponent<TextMeshProUGUI>();
-        typeof(ScoreDisplay).GetField("scoreType", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(score, ScoreType.Osca);
-        typeof(ScoreDisplay).GetField("textField", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(score, text);
+        Set(score, "scoreType", ScoreType.Osca);
+        Set(score, "textField", text);
         hud.SetActive(true);
         GameHost.Run(2);
         Assert.Equal($"{Mathf.Floor(Game.OscaScore)}%", text.text);

@@ -8,10 +8,6 @@ using UnityEngine.SceneManagement;
 
 public class MenuAndSaveTests : GameTest
 {
-    const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic;
-
-    static T Field<T>(object target, string name) => (T)target.GetType().GetField(name, Private).GetValue(target);
-
     static string ProfilePath => GameController.GameProfileFileName;
 
     static MainMenuUI Menu => Find<MainMenuUI>();
@@ -24,7 +20,7 @@ public class MenuAndSaveTests : GameTest
         Boot();
         var menu = Menu;
         Assert.Equal(BaseMainMenuUI.MainMenuState, menu.StateController.CurrentStateName);
-        Assert.False(Field<GameObject>(menu, "continueButton").activeSelf);
+        Assert.False(Get<GameObject>(menu, "continueButton").activeSelf);
 
         menu.StartGame();
         GameHost.Run(30);
@@ -64,7 +60,7 @@ public class MenuAndSaveTests : GameTest
         var select = Find<DepartmentSelectUI>();
         select.OnLeftDepartment();
         Assert.Equal(GameProperties.Instance.departmentProperties[Department.LawnGarden].displayName,
-            Field<TMPro.TextMeshProUGUI>(select, "departmentDisplay").text);
+            Get<TMPro.TextMeshProUGUI>(select, "departmentDisplay").text);
 
         select.OnConfirm();
         GameHost.Run(120);
@@ -88,10 +84,10 @@ public class MenuAndSaveTests : GameTest
         Boot();
         // The body lookup lists as the editor's Re-Validate rebuilds them from the options.
         var library = Library<BodyPartLibrary>.Instance;
-        Field<IList>(library, "bodyParts").Clear();
-        Field<IList>(library, "materials").Clear();
-        typeof(BodyPartLibrary).GetMethod("OnValidate", Private).Invoke(library, null);
-        Assert.True(Field<GameObject>(Menu, "continueButton").activeSelf);
+        Get<IList>(library, "bodyParts").Clear();
+        Get<IList>(library, "materials").Clear();
+        typeof(BodyPartLibrary).GetMethod("OnValidate", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(library, null);
+        Assert.True(Get<GameObject>(Menu, "continueButton").activeSelf);
 
         Menu.ContinueGame();
         GameHost.Run(120);

@@ -8,11 +8,9 @@ public class PeopleTests : GameTest
     /// </summary>
     static GameSceneManager Store()
     {
-        NewGame(Department.Apparel);
-        Find<IntroUI>().Close();
-        GameHost.Run(30);
+        PlayNewGame(Department.Apparel);
         Profile.cffScore.Add(1000);
-        return GameSceneManager.Instance;
+        return Scene;
     }
 
     /// <summary>Sets the clock, then plays until it has ticked `minutes` times.</summary>

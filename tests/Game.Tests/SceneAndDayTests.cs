@@ -1,4 +1,3 @@
-using System.Reflection;
 using Newtonsoft.Json;
 using ObleDor.Data;
 using UnityEngine;
@@ -7,7 +6,6 @@ using UnityEngine.UI;
 
 public class SceneAndDayTests : GameTest
 {
-    static GameSceneManager Scene => GameSceneManager.Instance;
     static string State => Find<StateController>().CurrentStateName;
 
     /// <summary>A Lawn & Garden game (no controls tutorial) past its intro, in the play state.</summary>
@@ -62,7 +60,7 @@ public class SceneAndDayTests : GameTest
         Play();
         Find<HudUI>().OpenMap();
         var map = Scene.MapUI;
-        Button Button(string name) => (Button)typeof(MapUI).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(map);
+        Button Button(string name) => Get<Button>(map, name);
         Assert.True(Button("lawnGardenButton").interactable);
         Assert.False(Button("groceryButton").interactable);
         Assert.False(Button("electronicsButton").interactable);

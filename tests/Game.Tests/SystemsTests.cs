@@ -13,20 +13,6 @@ using AudioType = ObleDor.Audio.AudioType;
 /// <summary>Walk and camera, volumes, audio, debug panel, the library parts, and the rules of the own classes.</summary>
 public class SystemsTests : GameTest
 {
-    const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-    static FieldInfo Field(Type type, string name) => type.GetField(name, Fields) ?? Field(type.BaseType, name);
-    static void Set(object target, string name, object value) => Field(target.GetType(), name).SetValue(target, value);
-    static T Get<T>(object target, string name) => (T)Field(target.GetType(), name).GetValue(target);
-
-    /// <summary>A Lawn & Garden game (no controls tutorial) playing after the player closes the intro.</summary>
-    static void Play()
-    {
-        NewGame(Department.LawnGarden);
-        Find<IntroUI>().Close();
-        GameHost.Run(30);
-    }
-
     static AudioAsset Asset(string clip, AudioType type)
     {
         var asset = ScriptableObject.CreateInstance<AudioAsset>();
@@ -41,7 +27,7 @@ public class SystemsTests : GameTest
     [Fact]
     public void PlayerWalksToAPointAndTheCameraFollowsPansZoomsAndTurns()
     {
-        Play();
+        PlayNewGame(Department.LawnGarden); // no controls tutorial
         Assert.Equal(PlayState.GameStatePlay, Find<StateController>().CurrentStateName);
         var player = Find<PlayerCharacter>();
         var camera = Find<ZoomPanRotateCamera>();
@@ -87,7 +73,7 @@ public class SystemsTests : GameTest
 
         // Quitting writes the prefs; a new process starts at full volume until it reads them.
         Application.Quit();
-        typeof(AudioManager).GetField("musicVolume", Fields).SetValue(null, 1f);
+        typeof(AudioManager).GetField("musicVolume", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 1f);
         Boot();
         Assert.Equal(0.5f, AudioManager.GetVolume(AudioType.Music));
         Assert.Equal(-12.04f, MixerVolume("musicVol"), 2);

@@ -1,8 +1,5 @@
-using System.Reflection;
 using ObleDor.Data;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using Object = UnityEngine.Object;
 
 /// <summary>
@@ -11,20 +8,8 @@ using Object = UnityEngine.Object;
 /// handheld screen to the finish that clears its flag and counts its scores and progress; and the
 /// rules they rest on (the task sequence, score clamping, the day's plan and its budget).
 /// </summary>
-public class TaskTests : GameTest, IDisposable
+public class TaskTests : GameTest
 {
-    // Some tests change the game's properties (a static cache): each loads them afresh, and leaves them so.
-    public TaskTests() => FreshProperties();
-
-    void IDisposable.Dispose()
-    {
-        FreshProperties();
-        Dispose();
-    }
-
-    static void FreshProperties() => typeof(GameProperties).GetField("instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, null);
-
-    static GameSceneManager Scene => GameSceneManager.Instance;
     static GameProperties.DepartmentTaskScores Scores => Game.GetTaskScores();
     static int Sales => Profile.salesScore.WholeScore;
     static int Osca => Profile.oscaScore.WholeScore;
@@ -145,7 +130,7 @@ public class TaskTests : GameTest, IDisposable
         Scene.HandheldUi.InvestigateOverstockScreen.OnNow();
         GameHost.Run(180);
         Assert.True(data.startInvestigating);
-        Load(Store, () => Scene.ChangeScene(GameScene.Electronics));
+        Enter(Store, () => Scene.ChangeScene(GameScene.Electronics));
         var section = Scene.Sections.First(s => s.ID == data.sectionId);
         int sales = Sales, osca = Osca;
 
@@ -288,18 +273,14 @@ public class TaskTests : GameTest, IDisposable
     {
         Boot();
         before?.Invoke();
-        Load(fill, () => Game.StartNewGame(null, Department.Electronics));
+        Enter(fill, () => Game.StartNewGame(null, Department.Electronics));
         Find<IntroUI>().Close();
         GameHost.Run(30);
     }
 
-    static void Load(Action fill, Action start)
+    static void Enter(Action fill, Action start)
     {
-        UnityAction<Scene, LoadSceneMode> onLoaded = (scene, mode) => fill();
-        SceneManager.sceneLoaded += onLoaded;
-        start();
-        GameHost.Run(120);
-        SceneManager.sceneLoaded -= onLoaded;
+        Load(fill, start);
         // The player clicks away the tutorials the scene opens.
         foreach (var popup in Object.FindObjectsOfType<TutorialPopup>())
         {
@@ -332,7 +313,7 @@ public class TaskTests : GameTest, IDisposable
     {
         Play(Store);
         Profile.conversedWithCapSupervisor = true;
-        Load(BackRoom, () => Scene.ChangeScene(GameScene.BackRoom));
+        Enter(BackRoom, () => Scene.ChangeScene(GameScene.BackRoom));
         return Object.FindObjectsOfType<BackStockSection>();
     }
 
@@ -357,8 +338,6 @@ public class TaskTests : GameTest, IDisposable
         return time;
     }
 
-    static void Click(object target) => Get<Indicator>(target, "indicator").OnPointerClick(null);
-
     /// <summary>A scene object with its serialized fields set, standing where the player walks to it.</summary>
     static T Put<T>(Vector3 position, params (string, object)[] fields) where T : Component
     {
@@ -377,21 +356,5 @@ public class TaskTests : GameTest, IDisposable
         }
         go.SetActive(true);
         return component;
-    }
-
-    static T Get<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
-    static void Set(object target, string name, object value)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                field.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
     }
 }

@@ -1,8 +1,6 @@
 using System.Reflection;
 using ObleDor.Data;
 using UnityEngine;
-using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 
 /// <summary>
 /// Job 13, the daily tasks of the garden and electronics kinds, ASM notes, sales-floor tasks, the
@@ -10,8 +8,6 @@ using UnityEngine.SceneManagement;
 /// </summary>
 public class TaskTests2 : GameTest
 {
-    static GameSceneManager Scene => GameSceneManager.Instance;
-
     [Fact]
     public void ProcessCvpFromTheSectionIndicatorClearsTheFlagAndScores()
     {
@@ -269,10 +265,7 @@ public class TaskTests2 : GameTest
     /// </summary>
     static void StoreGame(Department department, Action fillScene)
     {
-        Boot();
-        Load(fillScene, () => Game.StartNewGame(null, department));
-        Find<IntroUI>().Close();
-        GameHost.Run(30);
+        PlayNewGame(department, fillScene);
         CloseTutorials();
     }
 
@@ -294,15 +287,6 @@ public class TaskTests2 : GameTest
             Get<TutorialPopup>(Scene.TutorialController, "currentTutorialPopup").Close();
             GameHost.Run(30);
         }
-    }
-
-    static void Load(Action fillScene, Action load)
-    {
-        UnityAction<Scene, LoadSceneMode> fill = (scene, mode) => fillScene();
-        SceneManager.sceneLoaded += fill;
-        load();
-        GameHost.Run(120);
-        SceneManager.sceneLoaded -= fill;
     }
 
     /// <summary>A scene object with its serialized fields set, and the spot where characters walk to it.</summary>
@@ -335,23 +319,5 @@ public class TaskTests2 : GameTest
         Set(spot, "targetPosition", spot.transform);
         Set(spot, "lookPosition", spot.transform);
         return spot;
-    }
-
-    static void Click(object target) => Get<Indicator>(target, "indicator").OnPointerClick(null);
-
-    static T Get<T>(object target, string name) => (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
-    static void Set(object target, string name, object value)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-            if (field != null)
-            {
-                field.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, name);
     }
 }
