@@ -32,7 +32,5 @@ namespace UnityEngine
                 if (this is MonoBehaviour mb) PlayerLoop.EnabledChanged(mb);
             }
         }
-
-        public bool isActiveAndEnabled => isEnabled && gameObject.activeInHierarchy;
     }
 }

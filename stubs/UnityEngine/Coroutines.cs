@@ -30,8 +30,6 @@ namespace UnityEngine
     public class AsyncOperation : YieldInstruction
     {
         public bool isDone { get; internal set; }
-        public float progress { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     // Runs as a nested IEnumerator: asked once per frame until keepWaiting is false.

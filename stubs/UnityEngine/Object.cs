@@ -20,7 +20,6 @@ namespace UnityEngine
         public virtual string name { get => objectName; set => objectName = value; }
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => id;
         public override int GetHashCode() => id;
         public override bool Equals(object other) => (other == null || other is Object) && this == (Object)other;
         public override string ToString() => name + " (" + GetType().FullName + ")";

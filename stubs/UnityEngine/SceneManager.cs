@@ -49,14 +49,8 @@ namespace UnityEngine.SceneManagement
         {
             foreach (var (scene, op) in pending.ToArray())
             {
-                if (!op.allowSceneActivation)
-                {
-                    op.progress = 0.9f;
-                    return;
-                }
                 pending.RemoveAt(0);
                 LoadScene(scene);
-                op.progress = 1f;
                 op.isDone = true;
             }
         }

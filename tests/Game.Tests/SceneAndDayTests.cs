@@ -152,17 +152,9 @@ public class SceneAndDayTests : GameTest
     public void DayPlansMinimumsThenAddsTasksWhileTheBudgetLasts(int minutes, int overstock, int capBins, int priceChanges)
     {
         Boot();
-        var tasks = GameProperties.Instance.departmentProperties[Department.GroceryDryGoods].dailyTasks[0];
-        var budget = tasks.firstDay;
-        tasks.firstDay = new[] { new DailyTaskMinutes { weight = 1, minutes = minutes } };
-        try
-        {
-            Game.StartNewGame(null, Department.GroceryDryGoods, true);
-        }
-        finally
-        {
-            tasks.firstDay = budget;
-        }
+        GameProperties.Instance.departmentProperties[Department.GroceryDryGoods].dailyTasks[0].firstDay =
+            new[] { new DailyTaskMinutes { weight = 1, minutes = minutes } };
+        Game.StartNewGame(null, Department.GroceryDryGoods, true);
         Assert.Equal(overstock, Profile.inventoryOverstockProgress.max);
         Assert.Equal(capBins, Profile.capBinsProgress.max);
         Assert.Equal(priceChanges, Profile.priceChangesProgress.max);
@@ -172,30 +164,22 @@ public class SceneAndDayTests : GameTest
     public void DayStartPenaltyIsTheFlatAmountPlusAShareOfCarriedOverWork()
     {
         Boot();
-        var days = GameProperties.Instance.departmentProperties[Department.GroceryDryGoods].dailyTasks;
-        var day1 = days[0];
         // A day with no new tasks, so only the carried-over price change adds to the flat penalty.
-        days[0] = new DailyDepartmentTasks { firstDay = new[] { new DailyTaskMinutes() } };
-        try
+        GameProperties.Instance.departmentProperties[Department.GroceryDryGoods].dailyTasks[0] =
+            new DailyDepartmentTasks { firstDay = new[] { new DailyTaskMinutes() } };
+        Game.StartNewGame(null, Department.GroceryDryGoods, true);
+        StoreData.Instance.GetDepartmentData(Department.GroceryDryGoods).frontSections[0].needsChangePrice = true;
+        foreach (var score in new[] { Profile.oscaScore, Profile.salesScore, Profile.cffScore })
         {
-            Game.StartNewGame(null, Department.GroceryDryGoods, true);
-            StoreData.Instance.GetDepartmentData(Department.GroceryDryGoods).frontSections[0].needsChangePrice = true;
-            foreach (var score in new[] { Profile.oscaScore, Profile.salesScore, Profile.cffScore })
-            {
-                score.Add(1000, false);
-            }
-            int osca = Profile.oscaScore.WholeScore, sales = Profile.salesScore.WholeScore, cff = Profile.cffScore.WholeScore;
-            Game.DepartmentJob.StartDay();
-            var gp = GameProperties.Instance;
-            var scores = Game.GetTaskScores();
-            Assert.Equal(osca - gp.dayStartOscaPenalty - (int)(gp.dayStartOscaCarryOverPenaltyMod * scores.changePriceOscaScore), Profile.oscaScore.WholeScore);
-            Assert.Equal(sales - gp.dayStartSalesPenalty - (int)(gp.dayStartSalesCarryOverPenaltyMod * scores.changePriceSalesScore), Profile.salesScore.WholeScore);
-            Assert.Equal(cff - gp.dayStartCffPenalty, Profile.cffScore.WholeScore);
+            score.Add(1000, false);
         }
-        finally
-        {
-            days[0] = day1;
-        }
+        int osca = Profile.oscaScore.WholeScore, sales = Profile.salesScore.WholeScore, cff = Profile.cffScore.WholeScore;
+        Game.DepartmentJob.StartDay();
+        var gp = GameProperties.Instance;
+        var scores = Game.GetTaskScores();
+        Assert.Equal(osca - gp.dayStartOscaPenalty - (int)(gp.dayStartOscaCarryOverPenaltyMod * scores.changePriceOscaScore), Profile.oscaScore.WholeScore);
+        Assert.Equal(sales - gp.dayStartSalesPenalty - (int)(gp.dayStartSalesCarryOverPenaltyMod * scores.changePriceSalesScore), Profile.salesScore.WholeScore);
+        Assert.Equal(cff - gp.dayStartCffPenalty, Profile.cffScore.WholeScore);
     }
 
     [Fact]
