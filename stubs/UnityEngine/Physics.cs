@@ -1,4 +1,6 @@
-// Stand-in for Unity's physics and input: there are no colliders and no input device, so rays hit nothing and no key is down.
+// Stand-in for Unity's physics and input: the one collider is the flat floor that the NavMesh stand-in walks on, the
+// plane y = 0, so a ray hits it where it crosses that plane within its distance; a ray that starts on it or runs along
+// it hits nothing. There is no input device, so no key is down.
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
@@ -38,10 +40,17 @@ namespace UnityEngine
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
-            return false;
+            float distance = ray.direction.y == 0f ? 0f : -ray.origin.y / ray.direction.y;
+            if (distance <= 0f || distance > maxDistance)
+            {
+                return false;
+            }
+            hitInfo.point = ray.origin + ray.direction * distance;
+            return true;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) => false;
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask) =>
+            Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
     }
 
     public static class Input

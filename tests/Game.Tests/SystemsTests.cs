@@ -31,16 +31,17 @@ public class SystemsTests : GameTest
         Assert.Equal(PlayState.GameStatePlay, Find<StateController>().CurrentStateName);
         var player = Find<PlayerCharacter>();
         var camera = Find<ZoomPanRotateCamera>();
-        // The tap gesture reaches CharacterObserver, but Physics.Raycast finds no floor here, so the walk starts at Move.
-        var target = new Vector3(3f, 0f, 4f);
-        bool arrived = false;
-        Assert.True(player.Move(target, () => arrived = true, PlayerCharacterSpeed.Standard));
-        GameHost.Run(300);
-        Assert.True(arrived);
-        Assert.True(Vector3.Distance(target, player.transform.position) < 0.1f);
-        Assert.InRange(camera.transform.position.x, 2.5f, 3.1f);
-
+        // A tap right of and above the screen's centre: the floor point under it, ahead and to the right.
+        var tap = new Vector3(Screen.width * 0.7f, Screen.height * 0.6f, 0f);
+        var ray = Camera.main.ScreenPointToRay(tap);
+        var target = ray.origin - ray.direction * (ray.origin.y / ray.direction.y);
+        Assert.True(target.x > 1f && target.z > 1f);
         var gestures = FingersScript.Instance.Gestures;
+        gestures.OfType<TapGestureRecognizer>().Single().Update(GestureRecognizerState.Ended, tap.x, tap.y, 0f, 0f);
+        GameHost.Run(300);
+        Assert.True(Vector3.Distance(target, player.transform.position) < 0.1f);
+        Assert.InRange(camera.transform.position.x, target.x - 0.5f, target.x + 0.1f);
+
         var before = camera.transform.position;
         gestures.OfType<PanGestureRecognizer>().Single().Update(GestureRecognizerState.Executing, 0f, 0f, 30f, 0f);
         GameHost.Run(10);
