@@ -79,7 +79,13 @@ public class PeopleTests : GameTest
     {
         var store = Store();
         Assert.NotEmpty(Profile.customers);
-        var waiting = UnityEngine.Object.FindObjectsOfType<Customer>().Where(c => c.CustomerData.currentCurveBall == CustomerCurveBallType.TenFoot).ToList();
+        // Customers walk in from their spawner to the sections; one who passes within ten feet of the player waits to be greeted.
+        var waiting = new List<Customer>();
+        for (int i = 0; i < 1800 && waiting.Count == 0; i++)
+        {
+            GameHost.Run(1);
+            waiting = UnityEngine.Object.FindObjectsOfType<Customer>().Where(c => c.CustomerData.currentCurveBall == CustomerCurveBallType.TenFoot).ToList();
+        }
         Assert.NotEmpty(waiting);
         int cff = Profile.cffScore.WholeScore;
 
@@ -116,6 +122,7 @@ public class PeopleTests : GameTest
 
         Clock(Profile.curveBallSaveData.nextTimeCheck);
         Assert.False(string.IsNullOrEmpty(Profile.spillLocationId));
+        Assert.Equal(Profile.spillLocationId, Scene.ActiveSpillLocation.Id); // it shows at its location in the store
         Assert.True(Game.CurveBallController.ShouldBlockLunch());
 
         Game.CurveBallController.EndDay();

@@ -23,7 +23,7 @@ public class TaskTests : GameTest
         Func<StoreSection, bool> needs = kind == DailyTaskType.PriceChanges ? s => s.NeedsChangePrice
             : kind == DailyTaskType.SectionWork ? s => s.NeedsSectionWork : s => s.NeedsFeaturesScanned;
         // The scan-features day is made the first day; the player shows these tasks on the ASM screen.
-        Play(Store, () => GameProperties.Instance.scanFeaturesDay = 1);
+        Play(() => GameProperties.Instance.scanFeaturesDay = 1);
         Profile.displayPriceChanges = Profile.displaySectionWork = Profile.displayScanFeatures = true;
         Scene.EventManager.SendEvent(StoreSection.RecheckIndicators);
         var section = Scene.Sections.First(needs);
@@ -59,7 +59,7 @@ public class TaskTests : GameTest
 
         Get<Indicator>(bin, "scanIndicator").OnPointerClick(null);
         Scene.HandheldUi.ScanHandheldScreen.OnScan();
-        GameHost.Run(180);
+        GameHost.Run(360);
         if (leave) Scene.HandheldUi.BinMoveScreen.OnLeave();
         else Scene.HandheldUi.BinMoveScreen.OnMove();
         GameHost.Run(120);
@@ -83,7 +83,7 @@ public class TaskTests : GameTest
 
         Get<Indicator>(cart, "scanIndicator").OnPointerClick(null);
         Scene.HandheldUi.ScanHandheldScreen.OnScan();
-        GameHost.Run(180);
+        GameHost.Run(360);
         Scene.HandheldUi.InvestigateOverstockScreen.OnBin();
         GameHost.Run(180);
 
@@ -97,7 +97,7 @@ public class TaskTests : GameTest
     [Fact]
     public void StockPickOfAMovedCapBinStocksItsSectionAndScoresSales()
     {
-        Play(Store);
+        Play();
         var bin = Game.GetDepartmentData().bins.First(b => b.NeedsCapBin && !b.ShouldBeLeftInBin);
         var section = Scene.Sections.First(s => s.ID == bin.capBinData.sectionTarget);
         // What moving the bin in the back room does.
@@ -126,11 +126,11 @@ public class TaskTests : GameTest
         var data = cart.Data;
         Get<Indicator>(cart, "scanIndicator").OnPointerClick(null);
         Scene.HandheldUi.ScanHandheldScreen.OnScan();
-        GameHost.Run(180);
+        GameHost.Run(360);
         Scene.HandheldUi.InvestigateOverstockScreen.OnNow();
         GameHost.Run(180);
         Assert.True(data.startInvestigating);
-        Enter(Store, () => Scene.ChangeScene(GameScene.Electronics));
+        Enter(() => Scene.ChangeScene(GameScene.Electronics));
         var section = Scene.Sections.First(s => s.ID == data.sectionId);
         int sales = Sales, osca = Osca;
 
@@ -151,7 +151,7 @@ public class TaskTests : GameTest
     [Fact]
     public void FillOutsOfAnAisleRunTheirPassesAndScore()
     {
-        Play(Store);
+        Play();
         var aisle = Object.FindObjectsOfType<StoreFrontAisle>().First(a => a.NeedsFillout);
         int sales = Sales, osca = Osca;
 
@@ -170,12 +170,8 @@ public class TaskTests : GameTest
     [Fact]
     public void GoBacksFromTheirIndicatorAreDoneForTheDayAndScore()
     {
-        GoBacksHandler goBacks = null;
-        Play(() =>
-        {
-            Store();
-            goBacks = Put<GoBacksHandler>(new Vector3(0, 0, 2), ("department", Department.Electronics));
-        });
+        Play();
+        var goBacks = Scene.GoBacksHandler;
         int sales = Sales, osca = Osca;
 
         Click(goBacks);
@@ -193,7 +189,7 @@ public class TaskTests : GameTest
     [Fact]
     public void TasksAheadOfTheSequenceStepTakeLongerUntilTheStepsBeforeAreDone()
     {
-        Play(Store);
+        Play();
         int time = Game.DepartmentProperties.departmentTaskTimes.changePriceClockTime;
         int late = Mathf.CeilToInt(time * (1 + GameProperties.Instance.outOfSequencePenaltyMod));
         Assert.Equal("BackRoom", Profile.sequenceStep);
@@ -265,22 +261,19 @@ public class TaskTests : GameTest
         Assert.Equal(props.oscaMax - props.dayStartOscaPenalty, Osca);
     }
 
-    /// <summary>
-    /// A new Electronics game (no controls tutorial) playing past its intro; fill adds content to the
-    /// store scene as its file would hold it, before runs after boot.
-    /// </summary>
-    static void Play(Action fill, Action before = null)
+    /// <summary>A new Electronics game (no controls tutorial) playing past its intro; before runs after boot.</summary>
+    static void Play(Action before = null)
     {
         Boot();
         before?.Invoke();
-        Enter(fill, () => Game.StartNewGame(null, Department.Electronics));
+        Enter(() => Game.StartNewGame(null, Department.Electronics));
         Find<IntroUI>().Close();
         GameHost.Run(30);
     }
 
-    static void Enter(Action fill, Action start)
+    static void Enter(Action start)
     {
-        Load(fill, start);
+        Load(null, start);
         // The player clicks away the tutorials the scene opens.
         foreach (var popup in Object.FindObjectsOfType<TutorialPopup>())
         {
@@ -289,72 +282,18 @@ public class TaskTests : GameTest
         GameHost.Run(30);
     }
 
-    /// <summary>The store scene's sections (front, end caps, features) and aisles, by the store data's ids.</summary>
-    static void Store()
-    {
-        var data = StoreData.Instance.GetDepartmentData(Department.Electronics);
-        int x = 0;
-        foreach (var (infos, type) in new[] { (data.frontSections, StoreSectionType.Standard), (data.endcaps, StoreSectionType.EndCap), (data.features, StoreSectionType.Feature) })
-        {
-            foreach (var info in infos)
-            {
-                Put<StoreSection>(new Vector3(x++, 0, 4), ("id", info.id), ("aisle", info.aisle), ("storeSectionType", type));
-            }
-        }
-        foreach (var aisle in data.aisles)
-        {
-            var put = Put<StoreFrontAisle>(new Vector3(x++ - 9, 0, 0), ("aisle", aisle.aisle));
-            Set(put, "indicatorTransform", put.transform);
-        }
-    }
-
     /// <summary>A new game whose player has talked to the cap supervisor (that shows the bins) and gone to the back room; its bins.</summary>
     static BackStockSection[] BackRoomGame()
     {
-        Play(Store);
+        Play();
         Profile.conversedWithCapSupervisor = true;
-        Enter(BackRoom, () => Scene.ChangeScene(GameScene.BackRoom));
-        return Object.FindObjectsOfType<BackStockSection>();
-    }
-
-    /// <summary>The back room's bins, each with its overstock cart, and the spawner that shows the day's carts.</summary>
-    static void BackRoom()
-    {
-        int x = 0;
-        var carts = StoreData.Instance.GetDepartmentData(Department.Electronics).bins.Select(info =>
-        {
-            var bin = Put<BackStockSection>(new Vector3(x++, 0, 4), ("id", info.id), ("boxes", new GameObject[0]));
-            var cart = Put<OverstockCart>(new Vector3(x, 0, 2), ("targetBackstockSection", bin), ("boxes", new[] { new GameObject() }));
-            Set(cart, "interactableObject", cart.GetComponent<InteractableObject>());
-            Set(cart, "indicatorPosition", cart.transform);
-            return cart;
-        }).ToArray();
-        Put<OverstockCartSpawner>(Vector3.zero, ("carts", carts));
+        Enter(() => Scene.ChangeScene(GameScene.BackRoom));
+        return Scene.BackstockSections;
     }
 
     static int PriceChangeTime()
     {
         Game.GetPriceChangesTimes(-1, out int time, out _);
         return time;
-    }
-
-    /// <summary>A scene object with its serialized fields set, standing where the player walks to it.</summary>
-    static T Put<T>(Vector3 position, params (string, object)[] fields) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        go.transform.position = position;
-        foreach (var spot in new Component[] { go.AddComponent<InteractableObject>(), go.AddComponent<InteractableArea>() })
-        {
-            Set(spot, "targetPosition", go.transform);
-            Set(spot, "lookPosition", go.transform);
-        }
-        var component = go.AddComponent<T>();
-        foreach (var (name, value) in fields)
-        {
-            Set(component, name, value);
-        }
-        go.SetActive(true);
-        return component;
     }
 }

@@ -1,4 +1,3 @@
-using System.Reflection;
 using ObleDor.Data;
 using UnityEngine;
 
@@ -11,9 +10,8 @@ public class TaskTests2 : GameTest
     [Fact]
     public void ProcessCvpFromTheSectionIndicatorClearsTheFlagAndScores()
     {
-        StoreSection plants = null;
-        StoreGame(Department.LawnGarden, () => plants = Put<StoreSection>(new Vector3(5, 0, 5), ("id", "l-p2"), ("storeSectionType", StoreSectionType.Plants)));
-        Assert.True(plants.NeedsProcessCvp);
+        StoreGame(Department.LawnGarden);
+        var plants = Scene.Sections.First(s => s.NeedsProcessCvp);
         var scores = Game.GetTaskScores();
         int osca = Profile.oscaScore.WholeScore, sales = Profile.salesScore.WholeScore;
 
@@ -33,12 +31,14 @@ public class TaskTests2 : GameTest
     [Fact]
     public void SalesFloorTaskSeenNearThePlayerIsDoneAndScored()
     {
-        StoreSection section = null;
-        // In front of the player, facing them, so it is seen at once.
-        StoreGame(Department.LawnGarden, () => section = Put<StoreSection>(new Vector3(0, 0, -2), ("id", "l-s5")));
+        StoreGame(Department.LawnGarden);
+        var section = Scene.Sections.First(s => s.StoreSectionInfo.HasSalesFloorTask);
         var task = section.StoreSectionInfo.salesFloorTask;
         int sales = Profile.salesScore.WholeScore;
-        GameHost.Run(5);
+        Assert.False(task.seen);
+        // The player walks up to the section, in front of it, and sees the task.
+        Scene.Player.Move(section.InteractableObject.WalkTransform.position, null);
+        GameHost.Run(300);
         Assert.True(task.seen);
 
         Click(section);
@@ -53,17 +53,10 @@ public class TaskTests2 : GameTest
     [Fact]
     public void AsmNoteShownOnTheHandheldIsDoneAtItsSection()
     {
-        var sections = new List<StoreSection>();
-        StoreGame(Department.LawnGarden, () =>
-        {
-            for (int i = 1; i <= 6; i++)
-            {
-                sections.Add(Put<StoreSection>(new Vector3(i - 3, 0, 3), ("id", "l-s" + i)));
-            }
-        });
+        StoreGame(Department.LawnGarden);
         Game.CurveBallController.ForceAsmNote(); // as its timer (or the debug panel) makes one
         var note = Profile.activeAsmTasks.Single();
-        var section = sections.Single(s => s.ID == note.target);
+        var section = Scene.GetStoreSection(note.target);
         int osca = Profile.oscaScore.WholeScore;
 
         Scene.HandheldUi.Open(AsmHandheldScreen.AsmScreenName);
@@ -82,7 +75,7 @@ public class TaskTests2 : GameTest
     [Fact]
     public void WateringThePlayerIsCalledToAtItsTimeIsDoneAndCelebrated()
     {
-        StoreGame(Department.LawnGarden, () => WaterArea(1, 1));
+        StoreGame(Department.LawnGarden);
         Scene.OpenWateringAssignment();
         Scene.SelectAssociateUI.OnDoIt();
         Assert.Equal(DailyAssignment.Watering, Profile.playerAssignment);
@@ -91,7 +84,7 @@ public class TaskTests2 : GameTest
 
         Game.GameTimeController.SetTime(schedule.wateringTime);
         Scene.GenericAsmPopup.OnConfirm();
-        GameHost.Run(300);
+        GameHost.Run(450);
 
         Assert.DoesNotContain(schedule, Profile.wateringSchedule);
         Assert.Equal(1, Profile.wateringProgress.current);
@@ -102,14 +95,8 @@ public class TaskTests2 : GameTest
     [Fact]
     public void PlantDeliveryTakesThePlayerAndHelpersToTheTruckThenStockingThePlantsIsScored()
     {
-        PlantsDeliveryHandler truck = null;
-        StoreGame(Department.LawnGarden, () =>
-        {
-            Profile.plantDeliveryDays = new[] { Profile.day };
-            WaterArea(1, 1);
-            Put<PatioHandler>(new Vector3(-4, 0, 0), ("deliveryRoot", new GameObject("delivery")), ("boxesGroup", Boxes()));
-            truck = Put<PlantsDeliveryHandler>(new Vector3(-8, 0, 0), ("truck", new GameObject("truck")), ("obstacle", new GameObject("obstacle")), ("boxesGroup", Boxes()));
-        });
+        StoreGame(Department.LawnGarden, () => Profile.plantDeliveryDays = new[] { Profile.day });
+        var truck = Scene.PlantsDeliveryHandler;
         Scene.GenericAsmPopup.OnConfirm(); // the day's delivery notice
         GameHost.Run(30);
         var helper = Scene.Associates[0];
@@ -130,7 +117,7 @@ public class TaskTests2 : GameTest
         Scene.GenericAsmPopup.OnConfirm();
         GameHost.Run(30);
         Scene.SelectAssociateUI.OnDoIt();
-        GameHost.Run(450);
+        GameHost.Run(900);
 
         Assert.False(Profile.stockPlantsNeeded);
         Assert.Equal(sales + GameProperties.Instance.stockPlantsSalesScore, Profile.salesScore.WholeScore);
@@ -140,12 +127,8 @@ public class TaskTests2 : GameTest
     [Fact]
     public void EnsureElectronicsFromItsIndicatorChecksTheShelvesAndIsCelebrated()
     {
-        EnsureElectronicsHandler handler = null;
-        StoreGame(Department.Electronics, () =>
-        {
-            var shelves = Enumerable.Range(1, 3).Select(i => Put<StoreSection>(new Vector3(i, 0, 2), ("id", "e-s" + i))).ToArray();
-            handler = Put<EnsureElectronicsHandler>(new Vector3(0, 0, 2), ("targets", shelves));
-        });
+        StoreGame(Department.Electronics);
+        var handler = Scene.EnsureElectronicsHandler;
         Assert.True(Profile.ensureElectronicsNeeded);
         int sales = Profile.salesScore.WholeScore;
 
@@ -163,9 +146,8 @@ public class TaskTests2 : GameTest
     [Fact]
     public void RegisterFromItsIndicatorIsStaffedByThePlayerAndItsTaskIsScored()
     {
-        RegisterHandler register = null;
-        StoreGame(Department.LawnGarden, () => register = Put<RegisterHandler>(new Vector3(3, 0, 0), ("guid", "l-r1"),
-            ("associateInteractable", Spot(new Vector3(3, 0, 1), typeof(InteractableObject))), ("waitInteractable", Spot(new Vector3(2, 0, 1), typeof(InteractableObject)))));
+        StoreGame(Department.LawnGarden);
+        var register = Scene.Registers.Single();
         int sales = Profile.salesScore.WholeScore, osca = Profile.oscaScore.WholeScore;
 
         Click(register);
@@ -189,11 +171,10 @@ public class TaskTests2 : GameTest
     [Fact]
     public void MerchandisingProductsChosenForAnEndCapAreStockedOnTheStockDay()
     {
-        StoreSection endCap = null;
-        Action fill = () => endCap = Put<StoreSection>(new Vector3(2, 0, 2), ("id", "g-e1"), ("storeSectionType", StoreSectionType.EndCap));
-        StoreGame(Department.GroceryDryGoods, fill);
-        NextDay(fill);
-        Assert.Equal(StoreSectionActivityState.NeedsSelection, endCap.StoreSectionInfo.activityData.activityState);
+        StoreGame(Department.GroceryDryGoods);
+        NextDay();
+        var endCap = Scene.Sections.Single(s => s.StoreSectionInfo.activityData?.activityState == StoreSectionActivityState.NeedsSelection);
+        string id = endCap.ID;
 
         Click(endCap);
         Scene.HandheldUi.MerchandisingOptionsScreen.OnSelectOptions();
@@ -205,7 +186,8 @@ public class TaskTests2 : GameTest
         Assert.Equal(MerchandisingActivityState.WaitForStock, Profile.merchandisingActivityState);
         Assert.Null(Get<Indicator>(endCap, "indicator"));
 
-        NextDay(fill);
+        NextDay();
+        endCap = Scene.GetStoreSection(id);
         Assert.Equal(StoreSectionActivityState.NeedsStock, endCap.StoreSectionInfo.activityData.activityState);
         Click(endCap);
         Scene.HandheldUi.SectionHandheldScreen.OnStockMerchandising();
@@ -217,15 +199,14 @@ public class TaskTests2 : GameTest
     [Fact]
     public void TalkingToTheCapSupervisorShowsTheBinsToCap()
     {
-        var bins = new List<BackStockSection>();
-        StoreGame(Department.GroceryDryGoods, () => bins.AddRange(Enumerable.Range(1, 4).Select(i =>
-            Put<BackStockSection>(new Vector3(-i, 0, 3), ("id", "g-b" + i), ("boxes", new GameObject[0])))));
+        StoreGame(Department.GroceryDryGoods);
+        Scene.ChangeScene(GameScene.BackRoom);
+        GameHost.Run(300);
+        var bins = Scene.BackstockSections.Where(bin => bin.SectionInfo != null).ToList();
         Assert.All(bins, bin => Assert.Null(Get<Indicator>(bin, "scanIndicator")));
-        var supervisor = Put<CapSupervisorConverse>(new Vector3(0, 0, 3), ("indicatorType", "capSupervisor"),
-            ("character", Scene.PrimaryEmployeeSpawner.Spawn()));
 
-        // What the supervisor's AI state does on reaching his post.
-        supervisor.GetIndicator();
+        // He walks in to his post, where he offers to talk.
+        var supervisor = Find<CapSupervisorConverse>();
         Click(supervisor);
         GameHost.Run(300);
 
@@ -241,7 +222,7 @@ public class TaskTests2 : GameTest
     [InlineData(2, false)]
     public void ThePlayerOnWateringMayStockPlantsUnlessWateringIsDue(int minutesBefore, bool offered)
     {
-        StoreGame(Department.LawnGarden, () => Put<PatioHandler>(new Vector3(-4, 0, 0), ("deliveryRoot", new GameObject("delivery")), ("boxesGroup", Boxes())));
+        StoreGame(Department.LawnGarden);
         Scene.OpenWateringAssignment();
         Scene.SelectAssociateUI.OnDoIt();
         Game.GameTimeController.SetTime(Profile.wateringSchedule[0].wateringTime - minutesBefore);
@@ -250,29 +231,25 @@ public class TaskTests2 : GameTest
         Assert.Equal(offered, Get<GameObject>(Scene.SelectAssociateUI, "doItYourselfToggleButton").activeSelf);
     }
 
-    static GameObjectGroupActivate Boxes() => new GameObject("boxes").AddComponent<GameObjectGroupActivate>();
-
-    /// <summary>The garden's water area (store id l-w1) over its plant sections, with the spot where the player fetches water.</summary>
-    static WaterArea WaterArea(float x, float z)
-    {
-        var plants = Enumerable.Range(1, 3).Select(i => Put<StoreSection>(new Vector3(x + i, 0, z + 1), ("id", "l-p" + i), ("storeSectionType", StoreSectionType.Plants))).ToArray();
-        return Put<WaterArea>(new Vector3(x, 0, z), ("id", "l-w1"), ("sections", plants));
-    }
-
     /// <summary>
-    /// Starts a new game in the department and plays past its intro and tutorials; fillScene adds
-    /// content to the store scene as its file would hold it.
+    /// Starts a new game in the department and plays past its intro and tutorials; before runs as its
+    /// scene loads. No curve ball rolls, so none breaks into a task as the clock moves.
     /// </summary>
-    static void StoreGame(Department department, Action fillScene)
+    static void StoreGame(Department department, Action before = null)
     {
-        PlayNewGame(department, fillScene);
+        PlayNewGame(department, () =>
+        {
+            var properties = GameProperties.Instance;
+            properties.spillChance = properties.codeWhiteChance = properties.largeItemChance = 0f;
+            before?.Invoke();
+        });
         CloseTutorials();
     }
 
     /// <summary>Advances to the next day, then leaves its cheer, merchandising news and tutorials as the player would.</summary>
-    static void NextDay(Action fillScene)
+    static void NextDay()
     {
-        Load(fillScene, Game.AdvanceDay);
+        Load(null, Game.AdvanceDay);
         Find<CheerUI>().OnContinue();
         GameHost.Run(150);
         Scene.MerchandisingUi.Close();
@@ -287,37 +264,5 @@ public class TaskTests2 : GameTest
             Get<TutorialPopup>(Scene.TutorialController, "currentTutorialPopup").Close();
             GameHost.Run(30);
         }
-    }
-
-    /// <summary>A scene object with its serialized fields set, and the spot where characters walk to it.</summary>
-    static T Put<T>(Vector3 position, params (string, object)[] fields) where T : Component
-    {
-        var go = new GameObject(typeof(T).Name);
-        go.SetActive(false);
-        go.transform.position = position;
-        var component = go.AddComponent<T>();
-        foreach (var name in new[] { "interactableObject", "interactionPoint", "interactableArea" })
-        {
-            var field = typeof(T).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic);
-            if (field != null)
-            {
-                Set(component, name, Spot(position, field.FieldType));
-            }
-        }
-        foreach (var (name, value) in fields)
-        {
-            Set(component, name, value);
-        }
-        go.SetActive(true);
-        return component;
-    }
-
-    static Component Spot(Vector3 position, Type type)
-    {
-        var spot = new GameObject("spot").AddComponent(type);
-        spot.transform.position = position;
-        Set(spot, "targetPosition", spot.transform);
-        Set(spot, "lookPosition", spot.transform);
-        return spot;
     }
 }
