@@ -183,26 +183,26 @@ public class DayOverAndHudTests : GameTest
     }
 
     [Fact]
-    public void HudTextsFollowScoresMessagesAndChat()
+    public void HudTextsFollowScoresTimeMessagesAndChatAndTheMenuShowsTheVersion()
     {
-        NewGame(Department.LawnGarden); // no controls tutorial: the day plays on
+        Boot();
+        Assert.Equal("1.0.0 (1) (Release) (2026-08-01)", Find<VersionDisplay>().GetComponent<TextMeshProUGUI>().text);
+        Load(null, () => Game.StartNewGame(null, Department.LawnGarden)); // no controls tutorial: the day plays on
         var scene = GameSceneManager.Instance;
         scene.ContinueBeginningState();
-        var hud = new GameObject("score");
-        hud.SetActive(false);
-        var score = hud.AddComponent<ScoreDisplay>();
-        var text = hud.AddComponent<TextMeshProUGUI>();
-        Set(score, "scoreType", ScoreType.Osca);
-        Set(score, "textField", text);
-        hud.SetActive(true);
         GameHost.Run(2);
-        Assert.Equal($"{Mathf.Floor(Game.OscaScore)}%", text.text);
+        var hud = scene.HudUI;
+        var score = hud.GetComponentsInChildren<ScoreDisplay>().Single(s => Get<ScoreType>(s, "scoreType") == ScoreType.Osca);
+        var time = hud.GetComponentInChildren<TimeDisplay>();
+        var start = GameTime.TimeString;
+        Assert.Equal($"{Mathf.Floor(Game.OscaScore)}%", Text(score, "textField"));
+        Assert.Equal(start, Text(time, "textField"));
 
         Game.AddOscaScore(250);
         GameHost.Run(2);
         Assert.Equal("250", Text(Find<PlayerScoreItem>(), "amountField"));
         GameHost.Run(40);
-        Assert.Equal($"{Mathf.Floor(Game.OscaScore)}%", text.text);
+        Assert.Equal($"{Mathf.Floor(Game.OscaScore)}%", Text(score, "textField"));
 
         scene.AddMessage("Lunch soon", MessageUIType.Positve);
         Assert.Equal("Lunch soon", Text(Find<MessageDisplayItem>(), "textField"));
@@ -210,9 +210,7 @@ public class DayOverAndHudTests : GameTest
         Assert.Equal("Over here!", Text(chat, "textField"));
         GameHost.Run(60);
         Assert.False(chat.gameObject.activeSelf);
-
-        var version = new GameObject("version").AddComponent<VersionDisplay>();
-        GameHost.Run(1);
-        Assert.Equal("1.0.0 (1) (Release) (2026-08-01)", version.GetComponent<TextMeshProUGUI>().text);
+        Assert.NotEqual(start, GameTime.TimeString);
+        Assert.Equal(GameTime.TimeString, Text(time, "textField"));
     }
 }

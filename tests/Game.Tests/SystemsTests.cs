@@ -21,9 +21,6 @@ public class SystemsTests : GameTest
         return asset;
     }
 
-    static AudioSource Playing(string clip) =>
-        AudioManager.Instance.GetComponentsInChildren<AudioSource>().Single(s => s.isPlaying && s.clip.name == clip);
-
     [Fact]
     public void PlayerWalksToAPointAndTheCameraFollowsPansZoomsAndTurns()
     {
@@ -57,48 +54,52 @@ public class SystemsTests : GameTest
     }
 
     [Fact]
-    public void VolumeSliderSetsTheMixerAndThePrefsThatTheNextStartReads()
+    public void VolumeSlidersOfBothSettingsScreensSetTheMixerAndThePrefsThatTheNextStartReads()
     {
-        NewGame();
-        var volume = new GameObject("music volume").AddComponent<VolumeSetting>();
-        var slider = volume.gameObject.AddComponent<Slider>();
-        Set(volume, "slider", slider);
-        Set(volume, "audioType", AudioType.Music);
-        Set(GameSceneManager.Instance.SettingsPopup, "volumeSettings", new[] { volume });
-        GameSceneManager.Instance.PauseUI.OnSettings();
-        Assert.Equal(1f, slider.value);
-        slider.value = 0.5f;
+        Boot();
+        Find<MainMenuUI>().ToSettings();
+        GameHost.Run(30);
+        Volume(Find<MainMenuSettingsUI>(), AudioType.Music).value = 0.5f;
         Assert.Equal(-12.04f, MixerVolume("musicVol"), 2);
         Assert.Equal(0.5f, PlayerPrefs.GetFloat("Music Volume"));
 
+        Load(null, () => Game.StartNewGame(null, Department.LawnGarden));
+        Find<IntroUI>().Close();
+        GameHost.Run(30);
+        Scene.HudUI.OnPauseClicked();
+        GameHost.Run(2);
+        Scene.PauseUI.OnSettings();
+        Assert.Equal(0.5f, Volume(Scene.SettingsPopup, AudioType.Music).value);
+        Volume(Scene.SettingsPopup, AudioType.Sfx).value = 0.25f;
+        Assert.Equal(-24.08f, MixerVolume("sfxVol"), 2);
+        Assert.Equal(0.25f, PlayerPrefs.GetFloat("SFX Volume"));
+
         // Quitting writes the prefs; a new process starts at full volume until it reads them.
         Application.Quit();
-        typeof(AudioManager).GetField("musicVolume", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 1f);
+        foreach (var field in new[] { "musicVolume", "sfxVolume" })
+        {
+            typeof(AudioManager).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, 1f);
+        }
         Boot();
-        Assert.Equal(0.5f, AudioManager.GetVolume(AudioType.Music));
+        Assert.Equal((0.5f, 0.25f), (AudioManager.GetVolume(AudioType.Music), AudioManager.GetVolume(AudioType.Sfx)));
         Assert.Equal(-12.04f, MixerVolume("musicVol"), 2);
         // The volumes are static: later tests start at full volume.
         AudioManager.SetChannelVolume(AudioType.Music, 1f);
+        AudioManager.SetChannelVolume(AudioType.Sfx, 1f);
     }
 
     [Fact]
-    public void MusicAmbienceAndClickSoundsPlayTheirClipsOnTheirOwnChannels()
+    public void TheStorePlaysItsMusicAndAmbienceOnTheirOwnChannelsAndThePauseMenuItsSound()
     {
-        Boot();
-        var music = new GameObject("music").AddComponent<MusicPlayer>();
-        Set(music, "audioAsset", Asset("theme", AudioType.Music));
-        var ambience = new GameObject("ambience").AddComponent<AmbiencePlayer>();
-        Set(ambience, "audioAsset", Asset("crowd", AudioType.Ambient));
-        var button = new GameObject("button").AddComponent<PlaySFXOnClick>();
-        Set(button, "activeSFXObject", Asset("click", AudioType.Sfx));
-        GameHost.Run(60);
-        button.OnPointerClick(null);
-
+        PlayNewGame(Department.LawnGarden);
         var manager = AudioManager.Instance;
-        Assert.Same(manager.GetMixerGroup(AudioType.Music), Playing("theme").outputAudioMixerGroup);
-        Assert.Equal(1f, Playing("theme").volume);
-        Assert.Same(manager.GetMixerGroup(AudioType.Ambient), Playing("crowd").outputAudioMixerGroup);
-        Assert.Same(manager.GetMixerGroup(AudioType.Sfx), Playing("click").outputAudioMixerGroup);
+        var music = Playing(Get<AudioAsset>(Get<MusicPlayer>(Scene, "musicPlayer"), "audioAsset"));
+        Assert.Same(manager.GetMixerGroup(AudioType.Music), music.outputAudioMixerGroup);
+        Assert.Equal(1f, music.volume);
+        Assert.Same(manager.GetMixerGroup(AudioType.Ambient), Playing(Get<AudioAsset>(Get<AmbiencePlayer>(Scene, "ambiencePlayer"), "audioAsset")).outputAudioMixerGroup);
+
+        Scene.HudUI.OnPauseClicked();
+        Assert.Same(manager.GetMixerGroup(AudioType.Sfx), Playing(Get<AudioAsset>(Scene.PauseUI, "openSfx")).outputAudioMixerGroup);
     }
 
     [Fact]
@@ -122,11 +123,10 @@ public class SystemsTests : GameTest
     [Fact]
     public void DebugButtonsChangeTheGameAndTheScreenshotTakerWritesItsFiles()
     {
-        NewGame();
-        // The panel hides itself on Start; its buttons act on the game.
-        var panel = new GameObject("debug");
-        panel.SetActive(false);
-        var debug = panel.AddComponent<DebugUI>();
+        PlayNewGame(Department.LawnGarden);
+        // The HUD's panel hides itself on Start; its buttons act on the game.
+        var debug = Resources.FindObjectsOfTypeAll<DebugUI>().Single();
+        Assert.False(debug.gameObject.activeSelf);
         debug.SetTime1150();
         Assert.Equal(11 * 60 + 50, GameTime.Time);
         debug.MaxScore();
@@ -134,8 +134,7 @@ public class SystemsTests : GameTest
         Assert.Equal((properties.salesScoreMax, properties.oscaMax, properties.cffMax),
             (Profile.salesScore.WholeScore, Profile.oscaScore.WholeScore, Profile.cffScore.WholeScore));
         var outOfSequence = Enum.GetValues(typeof(DailyTaskType)).Cast<DailyTaskType>().First(t => !Game.InSequence(t));
-        var toggle = panel.AddComponent<Toggle>();
-        Set(debug, "ignoreSequenceToggle", toggle);
+        var toggle = Get<Toggle>(debug, "ignoreSequenceToggle");
         toggle.isOn = true;
         debug.OnIgnoreSequenceToggle();
         Assert.True(Game.InSequence(outOfSequence));
@@ -145,9 +144,7 @@ public class SystemsTests : GameTest
         // Input has no keys here, so F2's handler is called as the key would.
         var directory = Environment.CurrentDirectory;
         Environment.CurrentDirectory = dataPath;
-        var taker = new GameObject("screenshots").AddComponent<ScreenShotTaker>();
-        taker.rezzes = new[] { new ScreenShotTaker.Rez { width = 1280, height = 720 } };
-        taker.TaskScreenShots();
+        Find<ScreenShotTaker>().TaskScreenShots();
         GameHost.Run(2);
         Environment.CurrentDirectory = directory;
         Assert.Single(Directory.GetFiles(Path.Combine(dataPath, "ScreenShots"), "*_1280x720.png"));
@@ -263,6 +260,12 @@ public class SystemsTests : GameTest
         var from = new Vector3(1f, 0f, 1f);
         Assert.Equal(seen, PhysicsUtil.InLineOfSight(from, from + new Vector3(x, 0f, z), Vector3.forward, 75f));
     }
+
+    static AudioSource Playing(AudioAsset asset) =>
+        AudioManager.Instance.GetComponentsInChildren<AudioSource>().Single(s => s.isPlaying && s.clip == asset.audioClip);
+
+    static Slider Volume(Component screen, AudioType type) =>
+        Get<Slider>(Get<VolumeSetting[]>(screen, "volumeSettings").Single(v => Get<AudioType>(v, "audioType") == type), "slider");
 
     static float MixerVolume(string channel)
     {
