@@ -79,21 +79,27 @@ public class PeopleTests : GameTest
     {
         var store = Store();
         Assert.NotEmpty(Profile.customers);
-        // Customers walk in from their spawner to the sections; one who passes within ten feet of the player waits to be greeted.
-        var waiting = new List<Customer>();
-        for (int i = 0; i < 1800 && waiting.Count == 0; i++)
+        // Customers walk in from their spawner to the sections; one who passes within ten feet of the
+        // player waits to be greeted. The player walks away and greets none of them.
+        var waited = new HashSet<Customer>();
+        Func<IEnumerable<Customer>> waiting = () => UnityEngine.Object.FindObjectsOfType<Customer>().Where(c => c.CustomerData.currentCurveBall == CustomerCurveBallType.TenFoot);
+        for (int i = 0; i < 1800 && waited.Count == 0; i++)
         {
             GameHost.Run(1);
-            waiting = UnityEngine.Object.FindObjectsOfType<Customer>().Where(c => c.CustomerData.currentCurveBall == CustomerCurveBallType.TenFoot).ToList();
+            waited.UnionWith(waiting());
         }
-        Assert.NotEmpty(waiting);
+        Assert.NotEmpty(waited);
         int cff = Profile.cffScore.WholeScore;
 
         store.PlayerCharacter.Move(new UnityEngine.Vector3(30f, 0f, 0f));
-        GameHost.Run(30 * (int)(GameProperties.Instance.customerInteractPenaltyTime + 5));
+        for (int i = 0; i < 30 * 60 && waiting().Any(); i++)
+        {
+            GameHost.Run(1);
+            waited.UnionWith(waiting());
+        }
 
-        Assert.All(waiting, c => Assert.Equal(CustomerCurveBallType.None, c.CustomerData.currentCurveBall));
-        Assert.Equal(cff + waiting.Count * Game.GetTaskScores().customerInteractCffPenalty, Profile.cffScore.WholeScore);
+        Assert.All(waited, c => Assert.Equal(CustomerCurveBallType.None, c.CustomerData.currentCurveBall));
+        Assert.Equal(cff + waited.Count * Game.GetTaskScores().customerInteractCffPenalty, Profile.cffScore.WholeScore);
     }
 
     [Fact]

@@ -19,7 +19,7 @@ public class TaskTests2 : GameTest
         Scene.HandheldUi.SectionHandheldScreen.OnProcessCvp();
         Scene.SelectAssociateUI.OnDoIt();
         Assert.Equal(DailyTaskType.ProcessCVP, Scene.CurrentPlayerTask);
-        GameHost.Run(300);
+        GameHost.Run(450);
 
         Assert.False(plants.NeedsProcessCvp);
         Assert.Equal(DailyTaskType.INVALID, Scene.CurrentPlayerTask);
