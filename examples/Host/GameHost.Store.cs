@@ -4,19 +4,20 @@ using UnityEngine;
 /// <summary>
 /// What the store scenes hold beside their manager, built from the store data as the editor's tools
 /// match the two (StoreData.cs): in a department's scene an object for each entry of its data, in the
-/// back room the bins and carts of each department it serves, their cap supervisor and hand cart.
-/// Each stands on the flat floor with its walk spot; the player starts at the origin.
+/// back room the bins and carts of each department it serves and their cap supervisor (the hand cart
+/// and the large-item cart are the scene manager's own fields). Each stands on the flat floor with its
+/// walk spot; the player starts the day at the origin.
 /// </summary>
 public static partial class GameHost
 {
     static readonly Quaternion FacingEast = Quaternion.Euler(0f, 90f, 0f);
     static readonly Quaternion FacingSouth = Quaternion.Euler(0f, 180f, 0f);
 
-    static void CreateStoreContent(GameScene scene, GameSceneInfo info)
+    static void CreateStoreContent(GameSceneInfo info)
     {
         var root = new GameObject("Layout").transform;
         root.gameObject.SetActive(false);
-        if (scene == GameScene.BackRoom)
+        if (info.gameScene == GameScene.BackRoom)
         {
             for (int d = 0; d < info.managingDepartments.Count; d++)
             {
@@ -26,9 +27,8 @@ public static partial class GameHost
         }
         else
         {
-            DepartmentFloor(root, info.managingDepartments[0], StoreData.Instance.GetStoreSceneData(scene));
+            DepartmentFloor(root, info.managingDepartments[0], StoreData.Instance.GetStoreSceneData(info.gameScene));
         }
-        Place<DayStartSpawnPoint>(root, Vector3.zero);
         root.gameObject.SetActive(true);
     }
 
@@ -86,6 +86,7 @@ public static partial class GameHost
             var placed = Place<CustomerSpawner>(root, spawner.position, ("spawnerData", spawner));
             placed.transform.forward = spawner.forward;
         }
+        Place<DayStartSpawnPoint>(root, Vector3.zero);
         Place<GoBacksHandler>(root, new Vector3(-1f, 0f, -3f), ("department", department));
         Set(Place<AssociateRoamArea>(root, Vector3.zero), "areas", new[] { new Bounds(new Vector3(0f, 0f, 2f), new Vector3(16f, 0f, 12f)) });
         if (department == Department.LawnGarden)
