@@ -212,7 +212,7 @@ public class TaskTests2 : GameTest
 
         Assert.True(Profile.conversedWithCapSupervisor);
         Assert.Null(Get<Indicator>(supervisor, "indicator"));
-        Assert.NotEmpty(bins.Where(bin => bin.SectionInfo.NeedsCapBin));
+        Assert.Contains(bins, bin => bin.SectionInfo.NeedsCapBin);
         Assert.All(bins, bin => Assert.Equal(bin.SectionInfo.NeedsCapBin, Get<Indicator>(bin, "scanIndicator") != null));
     }
 
