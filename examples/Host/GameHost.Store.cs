@@ -52,22 +52,26 @@ public static partial class GameHost
                 shelves.Add(Section(root, department, sections[i], StoreSectionType.Standard, new Vector3(x - 1f, 0f, 2f + 2f * i), FacingEast));
             }
         }
-        for (int i = 0; i < data.endcaps.Count; i++)
+        // The other sections in rows: each kind from its first place, a step apart.
+        var plants = new List<StoreSection>();
+        foreach (var (infos, type, first, step, facing) in new[] {
+                     (data.endcaps, StoreSectionType.EndCap, new Vector3(3f, 0f, 0f), new Vector3(4f, 0f, 0f), FacingSouth),
+                     (data.features, StoreSectionType.Feature, new Vector3(-3f, 0f, 2f), new Vector3(0f, 0f, 2f), FacingEast),
+                     (data.displays, StoreSectionType.Display, new Vector3(-3f, 0f, -2f), new Vector3(0f, 0f, -2f), FacingEast),
+                     (data.plants, StoreSectionType.Plants, new Vector3(-6f, 0f, 6f), new Vector3(-2f, 0f, 0f), FacingSouth) })
         {
-            Section(root, department, data.endcaps[i], StoreSectionType.EndCap, new Vector3(3f + 4f * i, 0f, 0f), FacingSouth);
+            for (int i = 0; i < infos.Count; i++)
+            {
+                var section = Section(root, department, infos[i], type, first + step * i, facing);
+                if (section.ContainsPlants)
+                {
+                    plants.Add(section);
+                }
+            }
         }
-        for (int i = 0; i < data.features.Count; i++)
-        {
-            Section(root, department, data.features[i], StoreSectionType.Feature, new Vector3(-3f, 0f, 2f + 2f * i), FacingEast);
-        }
-        for (int i = 0; i < data.displays.Count; i++)
-        {
-            Section(root, department, data.displays[i], StoreSectionType.Display, new Vector3(-3f, 0f, -2f - 2f * i), FacingEast);
-        }
-        var plants = data.plants.Select((s, i) => Section(root, department, s, StoreSectionType.Plants, new Vector3(-6f - 2f * i, 0f, 6f), FacingSouth)).ToArray();
         foreach (var water in data.waterAreas)
         {
-            Place<WaterArea>(root, new Vector3(-8f, 0f, 3f), ("id", water.id), ("department", department), ("sections", plants));
+            Place<WaterArea>(root, new Vector3(-8f, 0f, 3f), ("id", water.id), ("department", department), ("sections", plants.ToArray()));
         }
         for (int i = 0; i < data.registers.Length; i++)
         {
@@ -103,8 +107,13 @@ public static partial class GameHost
     /// <summary>A section of the department's data, its fields set from its entry, facing its walk spot a step in front.</summary>
     static StoreSection Section(Transform root, Department department, StoreSectionInfo info, StoreSectionType type, Vector3 position, Quaternion facing)
     {
-        var section = Place<StoreSection>(root, position, ("department", department), ("id", info.id), ("aisle", info.aisle ?? string.Empty),
-            ("storeSectionType", type), ("containsLargeItem", info.containsLargeItem), ("allowPriceChangeTask", info.allowPriceChangeTask));
+        return Facing(Place<StoreSection>(root, position, ("department", department), ("id", info.id), ("aisle", info.aisle),
+            ("storeSectionType", type), ("containsLargeItem", info.containsLargeItem), ("allowPriceChangeTask", info.allowPriceChangeTask)), facing);
+    }
+
+    /// <summary>A section turned to face its walk spot, a step in front of it.</summary>
+    static T Facing<T>(T section, Quaternion facing) where T : AInteractableSection
+    {
         section.transform.rotation = facing;
         section.InteractableObject.transform.localPosition = Vector3.forward;
         return section;
@@ -117,9 +126,8 @@ public static partial class GameHost
         var carts = new List<OverstockCart>();
         for (int i = 0; i < bins.Length; i++)
         {
-            var bin = Place<BackStockSection>(root, new Vector3(2f * i - 3f, 0f, z), ("department", department), ("id", bins[i].id), ("aisle", bins[i].aisle ?? string.Empty));
-            bin.transform.rotation = FacingSouth;
-            bin.InteractableObject.transform.localPosition = Vector3.forward;
+            var bin = Facing(Place<BackStockSection>(root, new Vector3(2f * i - 3f, 0f, z), ("department", department), ("id", bins[i].id), ("aisle", bins[i].aisle)),
+                FacingSouth);
             carts.Add(Place<OverstockCart>(root, new Vector3(2f * i - 3f, 0f, z - 1.5f), ("targetBackstockSection", bin)));
         }
         Place<OverstockCartSpawner>(root, new Vector3(0f, 0f, z), ("carts", carts.ToArray()));
@@ -146,8 +154,7 @@ public static partial class GameHost
         // A walk spot that the type requires on its own object stands there.
         foreach (var spot in go.GetComponents<InteractableObject>())
         {
-            Set(spot, "targetPosition", go.transform);
-            Set(spot, "lookPosition", go.transform);
+            Stand(spot);
         }
         foreach (var (name, value) in fields)
         {
@@ -164,8 +171,14 @@ public static partial class GameHost
         var spot = new GameObject(type.Name).AddComponent(type);
         spot.transform.SetParent(parent, false);
         spot.transform.localPosition = localPosition;
+        Stand(spot);
+        return spot;
+    }
+
+    /// <summary>Characters walk to the spot's own object and look there.</summary>
+    static void Stand(Component spot)
+    {
         Set(spot, "targetPosition", spot.transform);
         Set(spot, "lookPosition", spot.transform);
-        return spot;
     }
 }
