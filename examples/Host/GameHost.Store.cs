@@ -102,6 +102,9 @@ public static partial class GameHost
         {
             Place<EnsureElectronicsHandler>(root, new Vector3(1f, 0f, 3f), ("targets", shelves.ToArray()));
         }
+        // The scene's coordinator runs the department's large-item process: a TV fetched from the back room in Electronics, else a heavy item carted from its section.
+        Set(GameSceneManager.Instance.Coordinator, "largeItemCoordinator", department == Department.Electronics
+            ? (Component)Place<LargeTvItemCoordinatorProcess>(root, Vector3.zero) : Place<HeavyItemCoordinatorProcess>(root, Vector3.zero));
     }
 
     /// <summary>A section of the department's data, its fields set from its entry, facing its walk spot a step in front.</summary>

@@ -212,5 +212,12 @@ public class DayOverAndHudTests : GameTest
         Assert.False(chat.gameObject.activeSelf);
         Assert.NotEqual(start, GameTime.TimeString);
         Assert.Equal(GameTime.TimeString, Text(time, "textField"));
+
+        // At 11:50 the clock's hour hand stands just short of twelve, its minute hand at ten.
+        Game.GameTimeController.SetTime(11 * 60 + 50);
+        GameHost.Run(2);
+        var clock = hud.GetComponentInChildren<TimeClockDisplay>();
+        Assert.Equal(5f, Get<Transform>(clock, "hoursHand").rotation.eulerAngles.z, 2);
+        Assert.Equal(60f, Get<Transform>(clock, "minutesHand").rotation.eulerAngles.z, 2);
     }
 }

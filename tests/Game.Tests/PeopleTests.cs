@@ -51,12 +51,6 @@ public class PeopleTests : GameTest
         Assert.Null(trainer.traineeId);
     }
 
-    static void Pick(AssociateDisplay display)
-    {
-        display.Toggle.isOn = true;
-        display.OnToggle();
-    }
-
     [Fact]
     public void LunchBreakRunsAtLunchTimeAndSetsHadLunch()
     {
@@ -100,6 +94,43 @@ public class PeopleTests : GameTest
 
         Assert.All(waited, c => Assert.Equal(CustomerCurveBallType.None, c.CustomerData.currentCurveBall));
         Assert.Equal(cff + waited.Count * Game.GetTaskScores().customerInteractCffPenalty, Profile.cffScore.WholeScore);
+    }
+
+    /// <summary>
+    /// The player taps a customer who waits to be greeted, or a criminal who showed himself taking an
+    /// item: they talk, the greeting scores CFF and the catch scores sales, and the player is free again.
+    /// </summary>
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void TappingAWaitingCustomerOrACriminalTalksAndScores(bool criminal)
+    {
+        PlayNewGame(Department.Apparel, () =>
+        {
+            GameProperties.Instance.customerCriminalChance = criminal ? 1f : 0f;
+            GameProperties.Instance.customerCriminalStartDay = 1;
+            Profile.nextCriminalAvailableTime = 0;
+        });
+        var waits = criminal ? CustomerCurveBallType.AssetProtection : CustomerCurveBallType.TenFoot;
+        Customer customer = null;
+        for (int i = 0; i < 1800 && customer == null; i++)
+        {
+            GameHost.Run(1);
+            customer = UnityEngine.Object.FindObjectsOfType<Customer>().FirstOrDefault(c => c.CustomerData.currentCurveBall == waits);
+        }
+        CloseTutorials();
+        int cff = Profile.cffScore.WholeScore, sales = Profile.salesScore.WholeScore;
+
+        Click(customer);
+        for (int i = 0; i < 300 && (!customer.CustomerData.interactedWithPlayer || !Scene.PlayerCharacter.IsAvailable); i++)
+        {
+            GameHost.Run(1);
+        }
+
+        var scores = Game.GetTaskScores();
+        Assert.Equal(criminal ? sales + scores.criminalSalesScore : sales, Profile.salesScore.WholeScore);
+        Assert.Equal(criminal ? cff : cff + scores.customerInteractCffScore, Profile.cffScore.WholeScore);
+        Assert.True(Scene.PlayerCharacter.IsAvailable);
     }
 
     [Fact]
@@ -161,6 +192,53 @@ public class PeopleTests : GameTest
         {
             Assert.Equal(check + properties.curveBallCheckTimeRate, Profile.curveBallSaveData.nextTimeCheck);
         }
+    }
+
+    /// <summary>
+    /// A large item rolls. Through its popup the player picks two associates, who fetch it (a heavy item
+    /// from its section, a TV from the back room) and carry it out with the customer, and it scores; left
+    /// alone, it fails with its penalty at the day's end. Either way the day ends with its results.
+    /// </summary>
+    [Theory]
+    [InlineData(Department.GroceryDryGoods, true)]
+    [InlineData(Department.Electronics, true)]
+    [InlineData(Department.GroceryDryGoods, false)]
+    public void ALargeItemCarriedOutByTwoAssociatesScoresAndOneLeftAloneFails(Department department, bool help)
+    {
+        PlayNewGame(department);
+        CloseTutorials();
+        var properties = GameProperties.Instance;
+        properties.curveBallNoneChance = properties.spillChance = properties.codeWhiteChance = 0f;
+        // Customers wait all day to be greeted, so only the large item moves the CFF score (kept above its floor).
+        properties.customerInteractPenaltyTime = float.MaxValue;
+        Profile.cffScore.Add(500);
+        Clock(Profile.curveBallSaveData.nextTimeCheck, 0);
+        Assert.True(Profile.HasLargeItemCurveBall);
+        int cff = Profile.cffScore.WholeScore;
+
+        if (help)
+        {
+            Find<CustomerAssistancePopup>().OnAssignTask();
+            var ui = Scene.SelectAssociateUI;
+            Pick(ui.AssociateDisplays[0]);
+            Pick(ui.AssociateDisplays[1]);
+            Find<AssistanceSelectPanel>().OnAssign();
+            Assert.Equal(new[] { ui.AssociateDisplays[0].AssociateData.guid, ui.AssociateDisplays[1].AssociateData.guid }, Profile.largeItemAssociates);
+            Assert.Equal(1, Profile.largeItemStep);
+            for (int i = 0; i < 30 * 120 && Profile.HasLargeItemCurveBall; i++)
+            {
+                GameHost.Run(1);
+            }
+            Assert.False(Profile.HasLargeItemCurveBall);
+            Assert.Equal(-1, Profile.largeItemStep);
+        }
+        GameTime.End();
+        GameHost.Run(60);
+
+        Assert.False(Profile.HasLargeItemCurveBall);
+        var scores = Game.GetTaskScores();
+        Assert.Equal(cff + (help ? scores.largeItemCffScore : scores.largeItemCffPenalty), Profile.cffScore.WholeScore);
+        Assert.True(Find<DayOverUI>().gameObject.activeSelf);
     }
 
     /// <summary>

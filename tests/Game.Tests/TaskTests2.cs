@@ -92,6 +92,38 @@ public class TaskTests2 : GameTest
         Assert.True(Scene.PlayerCharacter.Animator.GetBool(AnimUtil.SuccessHash));
     }
 
+    /// <summary>
+    /// The back room holds no associates: at watering time there nobody is sent and nothing fails; back on
+    /// the floor the associate on watering sets off.
+    /// </summary>
+    [Fact]
+    public void AnAssociateOnWateringSetsOffOnTheFloorNotInTheBackRoom()
+    {
+        StoreGame(Department.LawnGarden);
+        Scene.OpenWateringAssignment();
+        Pick(Scene.SelectAssociateUI.AssociateDisplays[0]);
+        Scene.SelectAssociateUI.OnAssign();
+        var associate = Profile.associates.Single(a => a.guid == Profile.wateringAssignedId);
+        Load(null, () => Scene.ChangeScene(GameScene.BackRoom));
+        var console = Console.Out;
+        var log = new StringWriter();
+        Console.SetOut(log);
+        try
+        {
+            Game.GameTimeController.SetTime(Profile.wateringSchedule[0].wateringTime);
+            GameHost.Run(30);
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        Assert.DoesNotContain("Exception", log.ToString());
+        Assert.Null(associate.taskData);
+
+        Load(null, () => Scene.ChangeScene(GameScene.LawnGarden));
+        Assert.Equal(DailyTaskType.Watering, associate.taskData.taskType);
+    }
+
     [Fact]
     public void PlantDeliveryTakesThePlayerAndHelpersToTheTruckThenStockingThePlantsIsScored()
     {
@@ -255,14 +287,5 @@ public class TaskTests2 : GameTest
         Scene.MerchandisingUi.Close();
         GameHost.Run(30);
         CloseTutorials();
-    }
-
-    static void CloseTutorials()
-    {
-        while (Find<StateController>().CurrentStateName == PlayState.GameStateTutorial)
-        {
-            Get<TutorialPopup>(Scene.TutorialController, "currentTutorialPopup").Close();
-            GameHost.Run(30);
-        }
     }
 }
