@@ -67,6 +67,10 @@ public class DebugUI : MonoBehaviour
     [ContextMenu("Open")]
     public void Open()
     {
+        gameObject.SetActive(true);
+        root.SetActive(true);
+        buttonRoot.SetActive(true);
+        Refresh();
     }
 
 
@@ -1392,6 +1396,9 @@ public class DebugUI : MonoBehaviour
     [ContextMenu("Close")]
     public void Close()
     {
+        root.SetActive(false);
+        buttonRoot.SetActive(false);
+        gameObject.SetActive(false);
     }
 
     private void AddSpace()

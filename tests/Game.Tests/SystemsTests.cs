@@ -128,6 +128,15 @@ public class SystemsTests : GameTest
         // The HUD's panel hides itself on Start; its buttons act on the game.
         var debug = Resources.FindObjectsOfTypeAll<DebugUI>().Single();
         Assert.False(debug.gameObject.activeSelf);
+        // Open shows the panel with its property rows; a row sets its property.
+        debug.Open();
+        Assert.True(debug.gameObject.activeSelf && Get<GameObject>(debug, "root").activeSelf && Get<GameObject>(debug, "buttonRoot").activeSelf);
+        var rate = debug.GetComponentsInChildren<DebugGameFloatProperty>().Single(p => Get<TextMeshProUGUI>(p, "labelText").text == "Time Rate");
+        Get<TMP_InputField>(rate, "valueInput").text = "2.5";
+        rate.OnEndEdit();
+        Assert.Equal(2.5f, GameProperties.Instance.timeRate);
+        debug.Close();
+        Assert.False(debug.gameObject.activeSelf);
         debug.SetTime1150();
         Assert.Equal(11 * 60 + 50, GameTime.Time);
         debug.MaxScore();
