@@ -274,12 +274,7 @@ public class TaskTests : GameTest
     static void Enter(Action start)
     {
         Load(null, start);
-        // The player clicks away the tutorials the scene opens.
-        foreach (var popup in Object.FindObjectsOfType<TutorialPopup>())
-        {
-            popup.Close();
-        }
-        GameHost.Run(30);
+        CloseTutorials();
     }
 
     /// <summary>A new game whose player has talked to the cap supervisor (that shows the bins) and gone to the back room; its bins.</summary>
