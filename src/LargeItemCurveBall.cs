@@ -221,6 +221,8 @@ public class LargeItemCurveBall : ACurveBallBase, IValidateSelectAssociate
     {
         gameController.Penalize("Large Item Fail", 0, 0, gameController.GetTaskScores().largeItemCffPenalty);
         CleanUp();
+
+        Finished();
     }
 
     protected void CleanUp()
@@ -232,7 +234,10 @@ public class LargeItemCurveBall : ACurveBallBase, IValidateSelectAssociate
             customer.CheckIndicator();
         }
         gameController.GameProfile.CleanUpLargeItem();
-        gameSceneManager.Coordinator.LargeItemCoordinator.StopProcess();
+        if (null != gameSceneManager.Coordinator && null != gameSceneManager.Coordinator.LargeItemCoordinator)
+        {
+            gameSceneManager.Coordinator.LargeItemCoordinator.StopProcess();
+        }
     }
 
     /// <summary>

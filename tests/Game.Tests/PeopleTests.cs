@@ -197,7 +197,7 @@ public class PeopleTests : GameTest
     /// <summary>
     /// A large item rolls. Through its popup the player picks two associates, who fetch it (a heavy item
     /// from its section, a TV from the back room) and carry it out with the customer, and it scores; left
-    /// alone, it fails with its penalty at the day's end. Either way the day ends with its results.
+    /// alone while the player is in the back room, it fails once with its penalty. Either way the day ends with its results.
     /// </summary>
     [Theory]
     [InlineData(Department.GroceryDryGoods, true)]
@@ -231,6 +231,18 @@ public class PeopleTests : GameTest
             }
             Assert.False(Profile.HasLargeItemCurveBall);
             Assert.Equal(-1, Profile.largeItemStep);
+        }
+        else
+        {
+            // No one is picked: the player closes the select panel and goes to the back room by the map, before the fail time.
+            Find<CustomerAssistancePopup>().OnAssignTask();
+            Find<AssistanceSelectPanel>().Close();
+            GameHost.Run(30);
+            Find<HudUI>().OpenMap();
+            Scene.MapUI.GoToBackStock();
+            GameHost.Run(60);
+            Assert.Equal(GameScene.BackRoom, Game.CurrentSceneInfo.gameScene);
+            Assert.True(GameTime.Time < Profile.largeItemFailTime);
         }
         GameTime.End();
         GameHost.Run(60);

@@ -135,6 +135,15 @@ public class SystemsTests : GameTest
         Get<TMP_InputField>(rate, "valueInput").text = "2.5";
         rate.OnEndEdit();
         Assert.Equal(2.5f, GameProperties.Instance.timeRate);
+        // The ignore-sequence toggle turns its cheat on and off again.
+        var outOfSequence = Enum.GetValues(typeof(DailyTaskType)).Cast<DailyTaskType>().First(t => !Game.InSequence(t));
+        var toggle = Get<Toggle>(debug, "ignoreSequenceToggle");
+        toggle.isOn = true;
+        debug.OnIgnoreSequenceToggle();
+        Assert.True(Game.InSequence(outOfSequence));
+        toggle.isOn = false;
+        debug.OnIgnoreSequenceToggle();
+        Assert.False(Game.InSequence(outOfSequence));
         debug.Close();
         Assert.False(debug.gameObject.activeSelf);
         debug.SetTime1150();
@@ -143,13 +152,6 @@ public class SystemsTests : GameTest
         var properties = GameProperties.Instance;
         Assert.Equal((properties.salesScoreMax, properties.oscaMax, properties.cffMax),
             (Profile.salesScore.WholeScore, Profile.oscaScore.WholeScore, Profile.cffScore.WholeScore));
-        var outOfSequence = Enum.GetValues(typeof(DailyTaskType)).Cast<DailyTaskType>().First(t => !Game.InSequence(t));
-        var toggle = Get<Toggle>(debug, "ignoreSequenceToggle");
-        toggle.isOn = true;
-        debug.OnIgnoreSequenceToggle();
-        Assert.True(Game.InSequence(outOfSequence));
-        toggle.isOn = false;
-        debug.OnIgnoreSequenceToggle();
 
         // Input has no keys here, so F2's handler is called as the key would.
         var directory = Environment.CurrentDirectory;

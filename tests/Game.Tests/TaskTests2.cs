@@ -59,7 +59,16 @@ public class TaskTests2 : GameTest
         var section = Scene.GetStoreSection(note.target);
         int osca = Profile.oscaScore.WholeScore;
 
+        Profile.displaySectionWork = Profile.displayScanFeatures = true;
         Scene.HandheldUi.Open(AsmHandheldScreen.AsmScreenName);
+        // The price-changes toggle ticks and unticks on its own: the other two stay as they were.
+        var screen = Scene.HandheldUi.GetComponentInChildren<AsmHandheldScreen>();
+        UnityEngine.UI.Toggle Toggle(string name) => Get<UnityEngine.UI.Toggle>(screen, name);
+        Toggle("priceChangesToggle").isOn = true;
+        screen.OnTogglePriceChanges();
+        Toggle("priceChangesToggle").isOn = false;
+        screen.OnTogglePriceChanges();
+        Assert.Equal((false, true, true), (Profile.displayPriceChanges, Toggle("sectionWorkToggle").isOn, Toggle("scanFeaturesToggle").isOn));
         var row = Scene.HandheldUi.GetComponentInChildren<AsmTaskDisplay>();
         Get<UnityEngine.UI.Toggle>(row, "displayToggle").isOn = true;
         row.OnToggleDisplay();
