@@ -1,5 +1,5 @@
 using System.IO;
-using UnityEngine;
+using ObleDor.IO;
 
 /// <summary>
 /// Keeps the slot in a file named fileName under the persistent-data folder. Every call reports
@@ -9,7 +9,7 @@ public class FileSaveSystem : SaveSystem
 {
     private string FilePath
     {
-        get { return Path.Combine(Application.persistentDataPath, fileName); }
+        get { return FileIO.UseApplicationDirectory(fileName); }
     }
 
     protected override void DoSetup()

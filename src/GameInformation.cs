@@ -1,4 +1,3 @@
-using UnityEngine;
 using ObleDor.Data;
 
 /// <summary>
@@ -7,16 +6,8 @@ using ObleDor.Data;
 /// </summary>
 public class GameInformation : Library<GameInformation>
 {
-    public enum ReleaseState
-    {
-        Development,
-        Alpha,
-        Beta,
-        Release
-    }
-
     public string version;
     public string build;
     public string date;
-    public ReleaseState state;
+    public string state;
 }

@@ -27,10 +27,7 @@ public static class MathUtil
     /// </summary>
     public static float AngleSigned(Vector3 v1, Vector3 v2, Vector3 axis)
     {
-        // The axis dotted with the cross product of v1 and v2 gives the side.
-        float side = (axis.x * ((v1.y * v2.z) - (v1.z * v2.y)))
-                   + (axis.y * ((v1.z * v2.x) - (v1.x * v2.z)))
-                   + (axis.z * ((v1.x * v2.y) - (v1.y * v2.x)));
+        float side = Vector3.Dot(axis, Vector3.Cross(v1, v2));
         float angle = Vector3.Angle(v1, v2);
         return side < 0f ? -angle : angle;
     }

@@ -4,7 +4,7 @@ public static class PhysicsUtil
 {
     public static float DistanceSquare(Vector3 a, Vector3 b)
     {
-        return (a - b).sqrMagnitude;
+        return MathUtil.DistanceSq(a, b);
     }
 
     /// <summary>

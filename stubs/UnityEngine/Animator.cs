@@ -1,4 +1,4 @@
-// Stand-in for Unity's Animator and its assets: it keeps parameters, layer weights and the current state name; nothing animates.
+// Stand-in for Unity's Animator and its assets: it keeps parameters and the current state name; nothing animates.
 using System.Collections.Generic;
 using System.Text;
 
@@ -22,7 +22,6 @@ namespace UnityEngine
 
         [System.NonSerialized] Dictionary<int, object> parameters = new();
         [System.NonSerialized] List<string> layers = new() { "Base Layer" };
-        [System.NonSerialized] Dictionary<int, float> layerWeights = new();
 
         // The state last played (stand-in read).
         public string currentState { get; private set; }
@@ -52,7 +51,6 @@ namespace UnityEngine
         public void Rebind()
         {
             parameters.Clear();
-            layerWeights.Clear();
             currentState = null;
         }
 
@@ -63,6 +61,6 @@ namespace UnityEngine
             return layers.IndexOf(layerName);
         }
 
-        public void SetLayerWeight(int layerIndex, float weight) => layerWeights[layerIndex] = weight;
+        public void SetLayerWeight(int layerIndex, float weight) { }
     }
 }

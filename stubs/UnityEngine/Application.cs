@@ -6,7 +6,7 @@ namespace UnityEngine
 {
     public static class Application
     {
-        public static bool quitRequested;
+        public static bool quitRequested { get; internal set; }
 
         public static bool isPlaying => true;
 

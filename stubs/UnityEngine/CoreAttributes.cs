@@ -1,4 +1,5 @@
-// Stand-in for Unity's engine types: the attributes the core reads or the scripts mark fields and classes with.
+// Stand-in for Unity's engine types: the attributes the core reads, RequireComponent (AddComponent) and SerializeField
+// (Instantiate, Resources), and HideInInspector.
 using System;
 
 namespace UnityEngine
@@ -9,8 +10,7 @@ namespace UnityEngine
         public Type m_Type0, m_Type1, m_Type2;
 
         public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2) : this(requiredComponent) { m_Type1 = requiredComponent2; }
-        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent, requiredComponent2) { m_Type2 = requiredComponent3; }
+        public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) : this(requiredComponent) { m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
     }
 
     [AttributeUsage(AttributeTargets.Field)]

@@ -14,12 +14,7 @@ namespace UnityEngine
         internal string scene;
         internal bool active = true;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { }
-        public GameObject(string name, params Type[] components) : this(name, false)
-        {
-            foreach (Type type in components) AddComponent(type);
-        }
 
         internal GameObject(string name, bool isAsset)
         {

@@ -89,9 +89,6 @@ namespace UnityEngine
     public class RectOffset
     {
         public int left, right, top, bottom;
-
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
     }
 
     [Serializable, JsonObject(MemberSerialization.Fields)]
@@ -102,10 +99,9 @@ namespace UnityEngine
 
         public int m_Mask;
 
-        public int value { get => m_Mask; set => m_Mask = value; }
+        public int value => m_Mask;
 
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
-        public static implicit operator LayerMask(int mask) => new LayerMask { m_Mask = mask };
 
         static int NameToLayer(string layerName) => string.IsNullOrEmpty(layerName) ? -1 : Array.IndexOf(layers, layerName);
 

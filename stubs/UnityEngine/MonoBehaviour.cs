@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine types: MonoBehaviour (coroutines, Invoke by name) and ScriptableObject.
+// Stand-in for Unity's engine types: MonoBehaviour (coroutines, Invoke by name), ScriptableObject and TextAsset.
 using System.Collections;
 using System.Reflection;
 
@@ -16,9 +16,6 @@ namespace UnityEngine
             if (routine is not null) routine.done = true;
         }
 
-        public void StopCoroutine(IEnumerator routine) =>
-            PlayerLoop.coroutines.ForEach(c => c.done |= ReferenceEquals(c.owner, this) && ReferenceEquals(c.root, routine));
-
         public void StopAllCoroutines() => PlayerLoop.StopCoroutines(this);
 
         public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0f);
@@ -28,14 +25,11 @@ namespace UnityEngine
 
         public void CancelInvoke() => PlayerLoop.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
         public void CancelInvoke(string methodName) => PlayerLoop.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
-        public bool IsInvoking() => PlayerLoop.invokes.Exists(i => ReferenceEquals(i.owner, this));
-        public bool IsInvoking(string methodName) => PlayerLoop.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName);
     }
 
     public class ScriptableObject : Object
     {
-        public static T CreateInstance<T>() where T : ScriptableObject => (T)CreateInstance(typeof(T));
-        public static ScriptableObject CreateInstance(System.Type type) => (ScriptableObject)System.Activator.CreateInstance(type, true);
+        public static T CreateInstance<T>() where T : ScriptableObject => (T)System.Activator.CreateInstance(typeof(T), true);
     }
 
     public class TextAsset : Object

@@ -40,8 +40,6 @@ namespace UnityEngine
             if (!IsNull(obj)) PlayerLoop.destroyQueue.Add((obj, Time.time + t));
         }
 
-        public static void DestroyImmediate(Object obj) => PlayerLoop.DestroyNow(obj);
-
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;

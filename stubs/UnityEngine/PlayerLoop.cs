@@ -34,7 +34,7 @@ namespace UnityEngine
             SceneManager.RunPendingLoads();
             RunStarts();
             fixedTime += Time.deltaTime;
-            while (fixedTime >= Time.fixedDeltaTime && Time.fixedDeltaTime > 0f)
+            while (fixedTime >= Time.fixedDeltaTime)
             {
                 fixedTime -= Time.fixedDeltaTime;
                 Time.inFixedStep = true;
@@ -276,7 +276,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!", owner);
                 return null;
             }
-            var c = new Coroutine { owner = owner, root = routine };
+            var c = new Coroutine { owner = owner };
             c.stack.Push(routine);
             coroutines.Add(c);
             Step(c);

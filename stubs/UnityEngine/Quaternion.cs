@@ -80,7 +80,6 @@ namespace UnityEngine
                 }
                 return new Vector3(Positive(ex * Mathf.Rad2Deg), Positive(ey * Mathf.Rad2Deg), Positive(ez * Mathf.Rad2Deg));
             }
-            set => this = Euler(value);
         }
 
         static float Positive(float angle) => angle < 0f ? angle + 360f : angle;

@@ -1,7 +1,6 @@
 // Stand-in for Unity's rendering side (Camera, Canvas, Renderer, Material, Shader, textures, Sprite, Mesh, Gizmos,
 // Graphics, Screen, ScreenCapture, ParticleSystem): plain state, nothing is drawn.
 using System;
-using System.Collections.Generic;
 using System.IO;
 
 namespace UnityEngine
@@ -28,7 +27,7 @@ namespace UnityEngine
         }
 
         static float Aspect => (float)Screen.width / Screen.height;
-        float TanHalfFov => MathF.Tan(fieldOfView * 0.5f * MathF.PI / 180f);
+        float TanHalfFov => (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
 
         public Ray ScreenPointToRay(Vector3 pos)
         {
@@ -55,37 +54,19 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
-        [NonSerialized] Dictionary<int, float> floats = new();
-
         public Material() { }
-        public Material(Shader shader) { this.shader = shader; }
+        public Material(Shader shader) { }
 
-        public void SetFloat(int nameID, float value) => floats[nameID] = value;
-        public float GetFloat(int nameID) => floats.TryGetValue(nameID, out float v) ? v : 0f;
+        public void SetFloat(int nameID, float value) { }
     }
 
     public class Renderer : Component
     {
         [SerializeField] Material[] m_Materials = new Material[0];
 
-        public Material material
-        {
-            get => m_Materials.Length > 0 ? m_Materials[0] : null;
-            set => m_Materials = new[] { value };
-        }
-
-        public Material[] materials
-        {
-            get => (Material[])m_Materials.Clone();
-            set => m_Materials = (Material[])value.Clone();
-        }
-
-        public Material[] sharedMaterials
-        {
-            get => (Material[])m_Materials.Clone();
-            set => m_Materials = (Material[])value.Clone();
-        }
+        public Material material => m_Materials.Length > 0 ? m_Materials[0] : null;
+        public Material[] materials => (Material[])m_Materials.Clone();
+        public Material[] sharedMaterials { set => m_Materials = (Material[])value.Clone(); }
     }
 
     public class SkinnedMeshRenderer : Renderer

@@ -12,7 +12,7 @@ namespace UnityEngine
         public static float timeScale { get; set; } = 1f;
         public static float unscaledTime => (float)unscaled;
         public static float unscaledDeltaTime { get; private set; }
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         public static float realtimeSinceStartup => (float)unscaled;
         public static int frameCount { get; private set; }
 
@@ -30,7 +30,6 @@ namespace UnityEngine
             scaledTime = unscaled = 0;
             scaledDelta = unscaledDeltaTime = 0f;
             timeScale = 1f;
-            fixedDeltaTime = 0.02f;
             frameCount = 0;
             inFixedStep = false;
         }

@@ -8,13 +8,8 @@ namespace UnityEngine.UI
         public Color color = Color.white;
         public bool raycastTarget = true;
 
-        // The tint a cross-fade ends on (stand-in read); as in Unity it leaves color alone.
-        public Color crossFadeColor { get; private set; } = Color.white;
-
-        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha)
-        {
-            crossFadeColor = useAlpha ? targetColor : new Color(targetColor.r, targetColor.g, targetColor.b, crossFadeColor.a);
-        }
+        // Nothing is drawn, and as in Unity a cross-fade leaves color alone.
+        public void CrossFadeColor(Color targetColor, float duration, bool ignoreTimeScale, bool useAlpha) { }
     }
 
     public class Image : Graphic
@@ -52,8 +47,6 @@ namespace UnityEngine.UI
         [SerializeField] float m_MaxValue = 1f;
         [SerializeField] float m_Value;
 
-        public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
         public float value { get => m_Value; set => Set(value); }
 
         void Set(float input)

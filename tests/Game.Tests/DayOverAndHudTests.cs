@@ -6,8 +6,6 @@ public class DayOverAndHudTests : GameTest
 {
     static string Text(object owner, string name) => Get<TMP_Text>(owner, name).text;
 
-    static string State => GameSceneManager.Instance.GetComponentInChildren<StateController>().CurrentStateName;
-
     /// <summary>The clock reaches 16:00; the day-over summary opens.</summary>
     static DayOverUI EndDay()
     {
@@ -101,8 +99,7 @@ public class DayOverAndHudTests : GameTest
     {
         NewGame();
         NextDay();
-        var scene = GameSceneManager.Instance;
-        var handheld = scene.HandheldUi;
+        var handheld = Scene.HandheldUi;
         var menu = handheld.MainMenuHandheldScreen;
 
         handheld.OpenMainMenu();
@@ -114,24 +111,24 @@ public class DayOverAndHudTests : GameTest
 
         menu.OpenPreviousReports();
         var day = Profile.dayDatas[0];
-        Assert.Equal($"{day.OscaScore:N1}% <color=#E0E0E0>/ <color=#FDB930>85.0%</color>", Text(scene.ResultsUI, "oscaField"));
+        Assert.Equal($"{day.OscaScore:N1}% <color=#E0E0E0>/ <color=#FDB930>85.0%</color>", Text(Scene.ResultsUI, "oscaField"));
         Assert.Equal(Game.DepartmentProperties.dailyRoutines.Count(r => day.GetTaskProgress(r.taskType)?.max > 0),
-            Get<ObleDor.UI.ContentPopulator>(scene.ResultsUI, "taskPopulator").ActiveCount);
+            Get<ObleDor.UI.ContentPopulator>(Scene.ResultsUI, "taskPopulator").ActiveCount);
 
         menu.OpenDailyRoutine();
-        Assert.True(scene.DailyRoutineUI.gameObject.activeSelf);
-        Assert.NotEqual(0, Get<ObleDor.UI.ContentPopulator>(scene.DailyRoutineUI, "dailyRoutineItemDisplayPopulator").ActiveCount);
+        Assert.True(Scene.DailyRoutineUI.gameObject.activeSelf);
+        Assert.NotEqual(0, Get<ObleDor.UI.ContentPopulator>(Scene.DailyRoutineUI, "dailyRoutineItemDisplayPopulator").ActiveCount);
 
         handheld.OpenMainMenu();
         menu.OpenWatering();
-        Assert.Equal("Tuesday", Text(scene.WeatherScheduleUI, "dayText"));
+        Assert.Equal("Tuesday", Text(Scene.WeatherScheduleUI, "dayText"));
     }
 
     [Fact]
     public void HandheldReopenedDuringItsCloseDelayStaysOpen()
     {
         NewGame();
-        var handheld = GameSceneManager.Instance.HandheldUi;
+        var handheld = Scene.HandheldUi;
         handheld.OpenMainMenu();
         handheld.Close();
         GameHost.Run(5);
@@ -149,10 +146,10 @@ public class DayOverAndHudTests : GameTest
     public void DayStartOpensTheControlsTutorialInTheTutorialStateAndHelpReplaysIt()
     {
         NewGame();
-        var tutorials = GameSceneManager.Instance.TutorialController;
+        var tutorials = Scene.TutorialController;
         var controls = Get<TutorialPopup>(tutorials, "playGuideTutorialPopup");
 
-        GameSceneManager.Instance.ContinueBeginningState(); // the intro is done: dayStarted
+        Scene.ContinueBeginningState(); // the intro is done: dayStarted
         GameHost.Run(30);
         Assert.True(Profile.tutorialControls);
         Assert.True(controls.gameObject.activeSelf);
@@ -163,22 +160,22 @@ public class DayOverAndHudTests : GameTest
         Assert.False(controls.gameObject.activeSelf);
         Assert.Equal(PlayState.GameStatePlay, State);
 
-        GameSceneManager.Instance.HelpPopup.OnHelpControls(); // replayed from help: no tutorial state
+        Scene.HelpPopup.OnHelpControls(); // replayed from help: no tutorial state
         GameHost.Run(2);
         Assert.True(controls.gameObject.activeSelf);
         Assert.Equal(PlayState.GameStatePlay, State);
     }
 
     [Theory]
-    [InlineData(DailyTaskType.StockPicks, "BackRoom", true)]
-    [InlineData(DailyTaskType.StockPicks, "Stock", false)]
-    public void AnOutOfSequenceTaskWarnsOncePerFlag(DailyTaskType task, string step, bool warns)
+    [InlineData("BackRoom", true)]
+    [InlineData("Stock", false)]
+    public void AnOutOfSequenceTaskWarnsOncePerFlag(string step, bool warns)
     {
         NewGame();
-        var tutorials = GameSceneManager.Instance.TutorialController;
+        var tutorials = Scene.TutorialController;
 
-        Assert.Equal(warns, tutorials.CheckOutOfSequence(task, step));
-        Assert.False(tutorials.CheckOutOfSequence(task, step));
+        Assert.Equal(warns, tutorials.CheckOutOfSequence(DailyTaskType.StockPicks, step));
+        Assert.False(tutorials.CheckOutOfSequence(DailyTaskType.StockPicks, step));
         Assert.Equal(warns ? 1 : 0, Profile.outOfSequenceTutorials.Count);
     }
 
@@ -188,10 +185,9 @@ public class DayOverAndHudTests : GameTest
         Boot();
         Assert.Equal("1.0.0 (1) (Release) (2026-08-01)", Find<VersionDisplay>().GetComponent<TextMeshProUGUI>().text);
         Load(null, () => Game.StartNewGame(null, Department.LawnGarden)); // no controls tutorial: the day plays on
-        var scene = GameSceneManager.Instance;
-        scene.ContinueBeginningState();
+        Scene.ContinueBeginningState();
         GameHost.Run(2);
-        var hud = scene.HudUI;
+        var hud = Scene.HudUI;
         var score = hud.GetComponentsInChildren<ScoreDisplay>().Single(s => Get<ScoreType>(s, "scoreType") == ScoreType.Osca);
         var time = hud.GetComponentInChildren<TimeDisplay>();
         var start = GameTime.TimeString;
@@ -204,9 +200,9 @@ public class DayOverAndHudTests : GameTest
         GameHost.Run(40);
         Assert.Equal($"{Mathf.Floor(Game.OscaScore)}%", Text(score, "textField"));
 
-        scene.AddMessage("Lunch soon", MessageUIType.Positve);
+        Scene.AddMessage("Lunch soon", MessageUIType.Positve);
         Assert.Equal("Lunch soon", Text(Find<MessageDisplayItem>(), "textField"));
-        var chat = scene.PlayerCharacter.Chat("Over here!", 1f);
+        var chat = Scene.PlayerCharacter.Chat("Over here!", 1f);
         Assert.Equal("Over here!", Text(chat, "textField"));
         GameHost.Run(60);
         Assert.False(chat.gameObject.activeSelf);

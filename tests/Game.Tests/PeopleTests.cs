@@ -17,7 +17,13 @@ public class PeopleTests : GameTest
     static void Clock(int time, int minutes = 1)
     {
         Game.GameTimeController.SetTime(time);
-        for (int i = 0; i < 3000 && GameTime.Time < time + minutes; i++)
+        RunUntil(() => GameTime.Time >= time + minutes, 3000);
+    }
+
+    /// <summary>Plays frame by frame until done, or at most the given frames.</summary>
+    static void RunUntil(Func<bool> done, int frames)
+    {
+        for (int i = 0; i < frames && !done(); i++)
         {
             GameHost.Run(1);
         }
@@ -122,10 +128,7 @@ public class PeopleTests : GameTest
         int cff = Profile.cffScore.WholeScore, sales = Profile.salesScore.WholeScore;
 
         Click(customer);
-        for (int i = 0; i < 300 && (!customer.CustomerData.interactedWithPlayer || !Scene.PlayerCharacter.IsAvailable); i++)
-        {
-            GameHost.Run(1);
-        }
+        RunUntil(() => customer.CustomerData.interactedWithPlayer && Scene.PlayerCharacter.IsAvailable, 300);
 
         var scores = Game.GetTaskScores();
         Assert.Equal(criminal ? sales + scores.criminalSalesScore : sales, Profile.salesScore.WholeScore);
@@ -216,26 +219,22 @@ public class PeopleTests : GameTest
         Assert.True(Profile.HasLargeItemCurveBall);
         int cff = Profile.cffScore.WholeScore;
 
+        Find<CustomerAssistancePopup>().OnAssignTask();
         if (help)
         {
-            Find<CustomerAssistancePopup>().OnAssignTask();
             var ui = Scene.SelectAssociateUI;
             Pick(ui.AssociateDisplays[0]);
             Pick(ui.AssociateDisplays[1]);
             Find<AssistanceSelectPanel>().OnAssign();
             Assert.Equal(new[] { ui.AssociateDisplays[0].AssociateData.guid, ui.AssociateDisplays[1].AssociateData.guid }, Profile.largeItemAssociates);
             Assert.Equal(1, Profile.largeItemStep);
-            for (int i = 0; i < 30 * 120 && Profile.HasLargeItemCurveBall; i++)
-            {
-                GameHost.Run(1);
-            }
+            RunUntil(() => !Profile.HasLargeItemCurveBall, 30 * 120);
             Assert.False(Profile.HasLargeItemCurveBall);
             Assert.Equal(-1, Profile.largeItemStep);
         }
         else
         {
             // No one is picked: the player closes the select panel and goes to the back room by the map, before the fail time.
-            Find<CustomerAssistancePopup>().OnAssignTask();
             Find<AssistanceSelectPanel>().Close();
             GameHost.Run(30);
             Find<HudUI>().OpenMap();

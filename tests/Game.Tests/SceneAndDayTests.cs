@@ -6,8 +6,6 @@ using UnityEngine.UI;
 
 public class SceneAndDayTests : GameTest
 {
-    static string State => Find<StateController>().CurrentStateName;
-
     /// <summary>A Lawn & Garden game (no controls tutorial) past its intro, in the play state.</summary>
     static void Play()
     {
@@ -37,19 +35,11 @@ public class SceneAndDayTests : GameTest
     public void UnknownSceneLogsAnErrorAndLoadsNothing()
     {
         Boot();
-        var log = new StringWriter();
-        var console = Console.Out;
-        Console.SetOut(log);
-        try
+        Assert.Contains("Unknown scene: Registers", Log(() =>
         {
             Game.GoToGameScene(GameScene.Registers);
             GameHost.Run(60);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.Contains("Unknown scene: Registers", log.ToString());
+        }));
         Assert.Equal("main_menu", SceneManager.GetActiveScene().name);
         Assert.False(Game.LoadingScreen.gameObject.activeSelf);
     }

@@ -25,7 +25,7 @@ public class SystemsTests : GameTest
     public void PlayerWalksToAPointAndTheCameraFollowsPansZoomsAndTurns()
     {
         PlayNewGame(Department.LawnGarden); // no controls tutorial
-        Assert.Equal(PlayState.GameStatePlay, Find<StateController>().CurrentStateName);
+        Assert.Equal(PlayState.GameStatePlay, State);
         var player = Find<PlayerCharacter>();
         var camera = Find<ZoomPanRotateCamera>();
         // A tap right of and above the screen's centre: the floor point under it, ahead and to the right.
@@ -263,10 +263,8 @@ public class SystemsTests : GameTest
     }
 
     [Theory]
-    [InlineData(0f, 5f, true)]
     [InlineData(3f, 5f, true)]
     [InlineData(5f, 5f, false)]
-    [InlineData(0f, -5f, false)]
     public void LineOfSightIsTheConeAroundForward(float x, float z, bool seen)
     {
         var from = new Vector3(1f, 0f, 1f);

@@ -114,19 +114,11 @@ public class TaskTests2 : GameTest
         Scene.SelectAssociateUI.OnAssign();
         var associate = Profile.associates.Single(a => a.guid == Profile.wateringAssignedId);
         Load(null, () => Scene.ChangeScene(GameScene.BackRoom));
-        var console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try
+        Assert.DoesNotContain("Exception", Log(() =>
         {
             Game.GameTimeController.SetTime(Profile.wateringSchedule[0].wateringTime);
             GameHost.Run(30);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
-        Assert.DoesNotContain("Exception", log.ToString());
+        }));
         Assert.Null(associate.taskData);
 
         Load(null, () => Scene.ChangeScene(GameScene.LawnGarden));
