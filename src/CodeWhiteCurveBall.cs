@@ -69,9 +69,10 @@ public class CodeWhiteCurveBall : ACurveBallBase
             customer.customerCharacter.Slip(spillLocation);
         }
 
-        // The spill location is used once. Clearing it means a later roll that was not converted
-        // passes null to Slip.
+        // The spill location and the target customer are used once. Clearing them means a later
+        // roll that was not converted passes null to Slip and picks a customer of the store.
         spillLocation = null;
+        targetCustomer = null;
         blocksLunch = true;
         PlayerWorking = false;
     }

@@ -34,7 +34,9 @@ public static partial class GameHost
 
     /// <summary>
     /// A department's floor: its aisles east of the start with their sections facing in and an end cap
-    /// at each head, features, displays and plants to the west, registers and spills to the south.
+    /// at each head, features, displays and plants to the west, registers and spills to the south. The
+    /// feature row stands far west, so two walk spots lie more than 16 m apart: from any point one lies
+    /// more than 8 m away, as a lead's next stop must (PlayerCharacter.DoLead).
     /// </summary>
     static void DepartmentFloor(Transform root, Department department, StoreData.StoreSceneData sceneData)
     {
@@ -56,7 +58,7 @@ public static partial class GameHost
         var plants = new List<StoreSection>();
         foreach (var (infos, type, first, step, facing) in new[] {
                      (data.endcaps, StoreSectionType.EndCap, new Vector3(3f, 0f, 0f), new Vector3(4f, 0f, 0f), FacingSouth),
-                     (data.features, StoreSectionType.Feature, new Vector3(-3f, 0f, 2f), new Vector3(0f, 0f, 2f), FacingEast),
+                     (data.features, StoreSectionType.Feature, new Vector3(-11f, 0f, 2f), new Vector3(0f, 0f, 2f), FacingEast),
                      (data.displays, StoreSectionType.Display, new Vector3(-3f, 0f, -2f), new Vector3(0f, 0f, -2f), FacingEast),
                      (data.plants, StoreSectionType.Plants, new Vector3(-6f, 0f, 6f), new Vector3(-2f, 0f, 0f), FacingSouth) })
         {

@@ -136,6 +136,38 @@ public class PeopleTests : GameTest
         Assert.True(Scene.PlayerCharacter.IsAvailable);
     }
 
+    /// <summary>
+    /// The player agrees to shop with a customer and leads him from stop to stop. Once, mid-lead, the
+    /// player stands still at the floor's middle and the idle check resumes the lead; it plays to its end and scores.
+    /// </summary>
+    [Fact]
+    public void APersonalShopperLedToItsEndScores()
+    {
+        var store = Store();
+        // Only the lead moves the CFF score: no customer's wait to be greeted runs out.
+        GameProperties.Instance.customerInteractPenaltyTime = float.MaxValue;
+        var customer = Find<Customer>();
+        var player = store.PlayerCharacter;
+        int cff = Profile.cffScore.WholeScore;
+        Game.CurveBallController.CustomerPersonalShopperCurveBall.Begin(customer);
+
+        customer.OpenCustomerScreen();
+        store.HandheldUi.CustomerHandheldScreen.OnPersonalShopperAgree();
+        GameHost.Run(2);
+        RunUntil(() => !player.Moving, 3000);
+        var middle = UnityEngine.Vector3.zero;
+        foreach (var section in store.Sections)
+        {
+            middle += section.InteractableObject.WalkTransform.position / store.Sections.Length;
+        }
+        player.Agent.Warp(middle);
+        player.CheckIdleError();
+        RunUntil(() => Profile.cffScore.WholeScore != cff, 30 * 120);
+
+        Assert.NotEqual(CustomerCurveBallType.PersonalShopper, customer.CustomerData.currentCurveBall);
+        Assert.Equal(cff + Game.GetTaskScores().customerPersonalShopperCffScore, Profile.cffScore.WholeScore);
+    }
+
     [Fact]
     public void DecliningThePersonalShopperFailsTheCurveBall()
     {
@@ -168,6 +200,35 @@ public class PeopleTests : GameTest
         Game.CurveBallController.EndDay();
         Assert.False(Game.CurveBallController.ShouldBlockLunch());
         Assert.True(Profile.cffScore.WholeScore < cff);
+    }
+
+    /// <summary>
+    /// A customer slips on the spill and the player assists him; he leaves the store. A code white that
+    /// then rolls on its own picks a customer of the store, not the one who left.
+    /// </summary>
+    [Fact]
+    public void ACodeWhiteRolledAfterTheSlippedCustomerLeftPicksAPresentCustomer()
+    {
+        Store();
+        var properties = GameProperties.Instance;
+        properties.codeWhiteChance = properties.largeItemChance = properties.curveBallNoneChance = 0f;
+        Clock(Profile.curveBallSaveData.nextTimeCheck);
+        var customer = Find<Customer>();
+        Game.CurveBallController.SpillCurveBall.Slipped(Scene.ActiveSpillLocation, customer);
+        Assert.True(customer.Slipped);
+        GameHost.Run(30);
+        CloseTutorials();
+        Click(customer);
+        Scene.HandheldUi.CustomerHandheldScreen.OnAssist();
+        RunUntil(() => !customer.Slipped, 3000);
+        Assert.False(customer.Slipped);
+        customer.Leave();
+
+        properties.spillChance = 0f;
+        properties.codeWhiteChance = 1f;
+        Game.CurveBallController.AttemptCurveBall();
+
+        Assert.Contains(UnityEngine.Object.FindObjectsOfType<BaseCustomerCharacter>(), c => c.Slipped);
     }
 
     /// <summary>The roll weighs only curve balls that can happen: a large item (none in Apparel) never takes a slice.</summary>
