@@ -19,6 +19,7 @@ public class ActionProgressBar : MonoBehaviour
     // Private instance variables.
     private Coroutine coroutine;
     private Animator animator;
+    private Coroutine closeCoroutine;
 
     [SerializeField]
     private float closeDelay = 0.51f;
@@ -36,6 +37,11 @@ public class ActionProgressBar : MonoBehaviour
     {
         // Referesh.
         gameObject.SetActive(true);
+        if (null != closeCoroutine)
+        {
+            StopCoroutine(closeCoroutine);
+            closeCoroutine = null;
+        }
         // Rebind resets the animator so a bar reopened mid close animation starts from its initial
         // state.
         animator.Rebind();
@@ -52,6 +58,10 @@ public class ActionProgressBar : MonoBehaviour
 
         // Animate.
         // Use ignore time scale one to prevent break progress bar.
+        if (null != coroutine)
+        {
+            StopCoroutine(coroutine);
+        }
         coroutine = StartCoroutine(
             EaseUtil.Tween_IgnoreTimeScale(0f, 1f, length, EaseType.Linear, OnUpdate, OnFinish));
     }
@@ -63,6 +73,11 @@ public class ActionProgressBar : MonoBehaviour
     {
         // Refresh.
         gameObject.SetActive(true);
+        if (null != closeCoroutine)
+        {
+            StopCoroutine(closeCoroutine);
+            closeCoroutine = null;
+        }
         animator.Rebind();
 
         // Set action text.
@@ -100,7 +115,7 @@ public class ActionProgressBar : MonoBehaviour
         animator.SetTrigger(AnimUtil.TurnOffHash);
         // The close waits for the turn-off animation; realtime keeps it running while the game is
         // paused.
-        StartCoroutine(CoroutineUtil.InvokeRealtime(Close, closeDelay));
+        closeCoroutine = StartCoroutine(CoroutineUtil.InvokeRealtime(Close, closeDelay));
     }
 
     private void OnUpdate(float v)
