@@ -348,8 +348,7 @@ public class AssociateCharacter : WorkingCharacter
     }
 
     /// <summary>
-    /// Throws when no register is assigned: the error is only logged and the register is then
-    /// dereferenced.
+    /// When no register is assigned, the error is logged and no register task is added.
     /// </summary>
     private void AutoAssignRegisterTask()
     {
@@ -358,6 +357,7 @@ public class AssociateCharacter : WorkingCharacter
         if (null == register)
         {
             Debug.LogError("Missing register.", this);
+            return;
         }
         // With a lunch assignment, only add the task while the assigned employee is on lunch.
         if (!lunchAssigment || register.IsAssignedEmployeeOnLunch())
