@@ -219,10 +219,11 @@ public class BodyPartLibrary : Library<BodyPartLibrary>
         Init();
         
         BodyOptions option = null;
+        int iterations = 0;
         do
         {
             option = bodyOptions[Random.Range(0, bodyOptions.Length)];
-        } while (option == null || !option.allowRandom);
+        } while ((option == null || !option.allowRandom) && ++iterations <= MaxIterations);
 
         // Names not found fall back to the first entry of the matching list, so a stale save still
         // yields a body.
