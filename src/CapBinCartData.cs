@@ -57,6 +57,8 @@ public class CapBinCartData
         {
             cartData.Remove(sectionId);
             shouldTakeSalesFloorProduct = false == capBinData.ShouldBeBinned;
+
+            SendEvent(ItemRemoved);
         }
 
         return shouldTakeSalesFloorProduct;
@@ -78,12 +80,11 @@ public class CapBinCartData
         return false;
     }
 
-    /// <summary>
-    /// Sends no removal event, unlike adding.
-    /// </summary>
     public void Empty()
     {
         cartData.Clear();
+
+        SendEvent(ItemRemoved);
     }
 
     /// <summary>
