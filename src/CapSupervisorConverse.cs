@@ -13,6 +13,7 @@ using ObleDor.Data;
 public class CapSupervisorConverse : AIConverse {
     private GameSceneManager gameSceneManager = null;
     private CapSupervisorPopup popup = null;
+    private System.Action pendingCleanUp = null;
 	
     private GameProperties gameProperties = null;
 
@@ -130,15 +131,21 @@ public class CapSupervisorConverse : AIConverse {
     }
 
     private void DisplayPopup(string text, System.Action cleanUp = null) {
-        // Without a popup, the text is simply not shown.
+        // Without a popup, the text is not shown and the clean-up runs when the popup would continue.
         if (null != popup) {
             popup.Open(text, cleanUp);
+        } else {
+            pendingCleanUp = cleanUp;
         }
     }
 
     private void ContinuePopup() {
         if (null != popup) {
             popup.Continue();
+        } else if (null != pendingCleanUp) {
+            System.Action cleanUp = pendingCleanUp;
+            pendingCleanUp = null;
+            cleanUp();
         }
 	}
 }
