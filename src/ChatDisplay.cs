@@ -23,6 +23,7 @@ public class ChatDisplay : MonoBehaviour, IPointerClickHandler
     public Action onClicked;
 
     private Coroutine coroutine;
+    private MonoBehaviour coroutineOwner;
 
     private static readonly int ActiveHash = Animator.StringToHash("Active");
 
@@ -82,6 +83,7 @@ public class ChatDisplay : MonoBehaviour, IPointerClickHandler
             // Started on the chat layer rather than this object, so deactivating the bubble does
             // not cancel the timeout coroutine.
             coroutine = chatLayer.StartCoroutine(CoroutineUtil.InvokeRealtime(Return, timeOut));
+            coroutineOwner = chatLayer;
         }
     }
 
@@ -98,6 +100,7 @@ public class ChatDisplay : MonoBehaviour, IPointerClickHandler
             SetBool(ActiveHash, false);
             // This delay should match the length of the bubble's hide animation.
             coroutine = StartCoroutine(CoroutineUtil.InvokeRealtime(_Return, 0.50f));
+            coroutineOwner = this;
         }
     }
 
@@ -126,7 +129,10 @@ public class ChatDisplay : MonoBehaviour, IPointerClickHandler
     {
         if (null != coroutine)
         {
-            StopCoroutine(coroutine);
+            if (null != coroutineOwner)
+            {
+                coroutineOwner.StopCoroutine(coroutine);
+            }
             coroutine = null;
         }
     }
