@@ -41,7 +41,7 @@ public class DepartmentSelectUI : BaseMainMenuUI {
 
 	public void OnLeftDepartment() {
 		// Wraps to the last entry instead of going negative.
-		if(selectedDepartmentIndex == 0) {
+		if(selectedDepartmentIndex <= 0) {
 			selectedDepartmentIndex = GameSettings.AvailableDepartments.Count - 1;
 		} else {
 			selectedDepartmentIndex--;
