@@ -15,9 +15,8 @@ public class EmployeeHook : MonoBehaviour
 
     private IEnumerator Start()
     {
-        // Waits only until either singleton is active, so the code below can run while the other
-        // one is not yet active.
-        while (!Singleton<GameController>.IsActive && !Singleton<GameSceneManager>.IsActive)
+        // Waits until both singletons are active before the code below runs.
+        while (!Singleton<GameController>.IsActive || !Singleton<GameSceneManager>.IsActive)
         {
             yield return null;
         }
