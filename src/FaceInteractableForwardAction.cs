@@ -14,5 +14,6 @@ public class FaceInteractableForwardAction : AInteractionAction
         // The brain target is one set by an earlier action, such as a pick-section step.
         IInteractable target = useBrainLocation ? character.InteractionBrain.target : interactableObject;
         character.transform.forward = target.WalkTransform.forward;
+        isFinished = true;
     }
 }
