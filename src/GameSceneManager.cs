@@ -444,7 +444,7 @@ public class GameSceneManager : BaseSceneManager<GameSceneManager> {
 
 	public bool IsPlayerAvailable {
 		get { 
-			return !performingAction || playerCharacter.IsAvailable;
+			return !performingAction && playerCharacter.IsAvailable;
 		}
 	}
 
@@ -758,6 +758,7 @@ public class GameSceneManager : BaseSceneManager<GameSceneManager> {
 
 	private void FinishActionCheckLunch() {
 		if (triggerLunchBreak && !gameController.CurveBallController.ShouldBlockLunch() && CanPlayerStartLunch()) {
+			triggerLunchBreak = false;
 			Invoke("StartLunch", lunchDelay);
 			
 			// Stop input while we wait to start lunch
@@ -1323,7 +1324,7 @@ public class GameSceneManager : BaseSceneManager<GameSceneManager> {
 
 	public AssociateCharacter GetAssociate(string id) {
 		foreach(var associate in associates) {
-			if (associate.AssociateData.guid == id) {
+			if (null != associate.AssociateData && associate.AssociateData.guid == id) {
 				return associate;
 			}
 		}

@@ -57,15 +57,27 @@ public class PeopleTests : GameTest
         Assert.Null(trainer.traineeId);
     }
 
-    [Fact]
-    public void LunchBreakRunsAtLunchTimeAndSetsHadLunch()
+    [Theory]
+    [InlineData(false)]
+    [InlineData(true)]
+    public void LunchBreakRunsAtLunchTimeAndSetsHadLunch(bool duringAction)
     {
         var store = Store();
         var associate = Profile.associates[0];
         // Curve balls stop a set time before lunch; an associate past its lunch time goes.
         Clock(GameTime.LunchStart - GameProperties.Instance.curveBallLunchEndTime, 0);
         Assert.True(associate.OnLunch);
-        Clock(GameTime.LunchStart - 1);
+        if (duringAction)
+        {
+            // Lunch falls due during a timed action: it starts once, after the action.
+            Clock(GameTime.LunchStart - 2, 0);
+            store.DoAction(1f, 10, "Action");
+            Assert.Single(Log(() => GameHost.Run(150)).Split('\n'), line => line.StartsWith("Start lunch"));
+        }
+        else
+        {
+            Clock(GameTime.LunchStart - 1);
+        }
         Assert.Equal(DailyTaskType.Lunch, store.CurrentPlayerTask);
         GameHost.Run(300);
         Assert.True(Profile.hadLunch);
