@@ -108,7 +108,7 @@ public class GameTimeController : MonoBehaviour
         Time.timeScale = scale;
         // Realtime wait, so the raised timeScale does not shorten it.
         yield return new WaitForSecondsRealtime(length);
-        Time.timeScale = timeScale;
+        Time.timeScale = IsPaused ? 0f : timeScale;
         accelerationCoroutine = null;
     }
 

@@ -116,11 +116,14 @@ public class SceneAndDayTests : GameTest
     public void PauseStopsTheClockUntilResumeAndCanLeaveForTheMainMenu()
     {
         Play();
+        // Paused during a timed action, whose speed-up ends while the game is paused.
+        Scene.DoAction(1f, 10, "Action");
         Find<HudUI>().OnPauseClicked();
         Assert.Equal(PlayState.GameStatePause, State);
         int time = GameTime.Time;
         GameHost.Run(90);
         Assert.Equal(time, GameTime.Time);
+        Assert.Equal(0f, Time.timeScale);
         var pause = Scene.PauseUI;
         pause.OnSettings();
         Assert.True(Scene.SettingsPopup.gameObject.activeSelf);
