@@ -176,8 +176,8 @@ public class GraphDisplay : MonoBehaviour
             if (points.Count == 1)
             {
                 singleDot.gameObject.SetActive(true);
-                // Uses the normalized point as the anchored position.
-                singleDot.anchoredPosition = points[0];
+                // Scales the normalized point by the graph area size for the anchored position.
+                singleDot.anchoredPosition = new Vector2(points[0].x * graphArea.rect.width, points[0].y * graphArea.rect.height);
             }
             else
             {
