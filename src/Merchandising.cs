@@ -190,6 +190,12 @@ public class MerchandisingUi : MonoBehaviour {
                     }
                     toggle.interactable = interactable;
                 }
+                // Labels beyond the option count are blanked and their toggles disabled.
+                for(int i = amount; i < options.Length; ++i) {
+                    options[i].text = string.Empty;
+                    optionToggles[i].isOn = false;
+                    optionToggles[i].interactable = false;
+                }
                 break;
             }
         }
