@@ -16,7 +16,7 @@ namespace ObleDor.Audio
         
         private AudioSource audioSource;
         private int playlistIdx;
-        private float nextTrackTime;
+        private float nextTrackTime = float.MaxValue;
 
         // Use this for initialization
         public void Init(AudioMixerGroup mixerGroup)
@@ -38,8 +38,8 @@ namespace ObleDor.Audio
 
         private void Update()
         {
-            // Advances by elapsed time, not source state; Stop leaves nextTrackTime set, so the
-            // next track still starts when due.
+            // Advances by elapsed time, not source state; Stop pushes nextTrackTime out of reach, so
+            // no further track starts until playback begins again.
             if (null != playlist && Time.time >= this.nextTrackTime)
             {
                 this.Next();
@@ -70,6 +70,7 @@ namespace ObleDor.Audio
         public void Stop()
         {
             this.audioSource.Stop();
+            this.nextTrackTime = float.MaxValue;
         }
 
         /// <summary>
