@@ -111,9 +111,10 @@ namespace ObleDor.Audio
 
         public void Stop()
         {
-            // Only the main source is stopped; a fadeSource still sounding from an interrupted
-            // crossfade is left as it is.
+            // Both sources are stopped, including a fadeSource still sounding from an interrupted
+            // crossfade.
             audioSource.Stop();
+            fadeSource.Stop();
 
             currentAudioAsset = null;
             nextAudioAsset = null;
@@ -239,12 +240,12 @@ namespace ObleDor.Audio
                 audioSource.Stop();
             }
 
-            // The loop ends when either side finishes, so with unequal times the slower side is
-            // cut off, not completed.
-            while (volume > audioSource.volume && 0f < fadeSource.volume)
+            // The loop ends when both sides finish, so with unequal times the slower side is
+            // still completed.
+            while (Mathf.Clamp01(volume) > audioSource.volume || 0f < fadeSource.volume)
             {
                 fadeSource.volume = Mathf.Clamp01(fadeSource.volume - (DeltaTime() * (1f / fadeOut)));
-                audioSource.volume = Mathf.Clamp01(audioSource.volume + (DeltaTime() * (1f / fadeIn)));
+                audioSource.volume = Mathf.Min(volume, Mathf.Clamp01(audioSource.volume + (DeltaTime() * (1f / fadeIn))));
                 yield return null;
             }
 
