@@ -158,9 +158,8 @@ namespace ObleDor.Data
 
                 for (int x = 0; x < width; x++)
                 {
-                    // Throws if a cell compared here is null, as with a row shorter than the
-                    // header.
-                    if (!data[x, y].Equals(header[x]))
+                    // A null cell, as with a row shorter than the header, does not match.
+                    if (!string.Equals(data[x, y], header[x]))
                     {
                         found = false;
                         break;
