@@ -154,6 +154,12 @@ namespace ObleDor.Data
             {
                 instance = instances[i];
 
+                if (instance == null)
+                {
+                    instances.RemoveAt(i--);
+                    continue;
+                }
+
                 // An inactive object moved elsewhere, such as one still held by a
                 // ContentPopulator, is not handed out again.
                 if (!instance.activeSelf && instance.transform.parent == transform)
