@@ -325,6 +325,7 @@ public class PlayerTaskHandler : BaseTaskHandler
         if( DailyTaskType.Register == gameSceneManager.CurrentPlayerTask )
         {
             OnLeaveRegister();
+            gameSceneManager.CurrentPlayerTask = DailyTaskType.INVALID;
             // The player walks to the register's waiting spot after leaving it, which relies on a
             // register having been found earlier.
             playerCharacter.Move(register.WaitInteractable, null);
