@@ -3,7 +3,7 @@ using UnityEngine;
 
 /// <summary>
 /// Base for one storage slot. Each public call stores its callback in a field, and the subclass
-/// reports back through the helper methods below. Each helper calls the callback once and then
+/// reports back through the helper methods below. Each helper calls the callback once and
 /// clears it. Only one callback per operation is held, so starting a second Save before the first
 /// reports replaces the first callback.
 /// </summary>
@@ -88,8 +88,9 @@ public abstract class SaveSystem
     {
         if (saveCallback != null)
         {
-            saveCallback(success);
+            Action<bool> callback = saveCallback;
             saveCallback = null;
+            callback(success);
         }
     }
 
