@@ -59,7 +59,7 @@ public class ScreenShotTaker : MonoBehaviour
     int w = UnityEngine.Screen.width;
     int h = UnityEngine.Screen.height;
 
-    // The folder is created under the data path because the relative capture path below writes
+    // The folder is created under the data path and the full capture path below writes
     // there.
     string path = Application.dataPath + "/ScreenShots/";
     if (!Directory.Exists(path))
@@ -72,7 +72,7 @@ public class ScreenShotTaker : MonoBehaviour
     {
       Screen.SetResolution(rez.width, rez.height, false);
 
-      ScreenCapture.CaptureScreenshot(string.Format("ScreenShots/{0}_{1}x{2}.png", timeString, rez.width, rez.height), superSize);
+      ScreenCapture.CaptureScreenshot(string.Format("{0}{1}_{2}x{3}.png", path, timeString, rez.width, rez.height), superSize);
       // One frame per resolution lets the resize and capture take effect before the next change.
       yield return null;
     }

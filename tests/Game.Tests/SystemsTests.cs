@@ -153,13 +153,15 @@ public class SystemsTests : GameTest
         Assert.Equal((properties.salesScoreMax, properties.oscaMax, properties.cffMax),
             (Profile.salesScore.WholeScore, Profile.oscaScore.WholeScore, Profile.cffScore.WholeScore));
 
-        // Input has no keys here, so F2's handler is called as the key would.
-        var directory = Environment.CurrentDirectory;
-        Environment.CurrentDirectory = dataPath;
+        // Input has no keys here, so F2's handler is called as the key would; the shots go to the data path.
+        var shots = Path.Combine(Application.dataPath, "ScreenShots");
+        if (Directory.Exists(shots))
+        {
+            Directory.Delete(shots, true);
+        }
         Find<ScreenShotTaker>().TaskScreenShots();
         GameHost.Run(2);
-        Environment.CurrentDirectory = directory;
-        Assert.Single(Directory.GetFiles(Path.Combine(dataPath, "ScreenShots"), "*_1280x720.png"));
+        Assert.Single(Directory.GetFiles(shots, "*_1280x720.png"));
         Assert.Equal(1920, Screen.width);
     }
 
