@@ -13,6 +13,7 @@ public class SimplePopup : MonoBehaviour, IPopup {
 
     protected Coroutine autoCloseRoutine = null;
     protected bool closing = false;
+    private Coroutine closeRoutine = null;
 
     void OnValidate() {
         if(null == targetAnimator) {
@@ -26,6 +27,11 @@ public class SimplePopup : MonoBehaviour, IPopup {
     public virtual void Open() {
         gameObject.SetActive(true);
         closing = false;
+
+        if(closeRoutine != null) {
+            StopCoroutine(closeRoutine);
+            closeRoutine = null;
+        }
 
         if(null != targetAnimator) {
             targetAnimator.Rebind();
@@ -51,7 +57,7 @@ public class SimplePopup : MonoBehaviour, IPopup {
             targetAnimator.SetTrigger(AnimUtil.TurnOffHash);
         }
 
-        StartCoroutine(CoroutineUtil.InvokeRealtime(_Close, closeDelay));
+        closeRoutine = StartCoroutine(CoroutineUtil.InvokeRealtime(_Close, closeDelay));
 
         // Cleared again in _Close, so the popup can be opened and closed repeatedly.
         closing = true;
