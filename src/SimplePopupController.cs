@@ -23,9 +23,9 @@ public class SimplePopupController : MonoBehaviour {
 		set {
 			if(hold != value) {
 				hold = value;
-				// Releasing hold advances at once, which also exits popup state if the queue is
-				// empty.
-				if(hold == false) {
+				// Releasing hold opens the next queued popup at once when none is open; with
+				// nothing queued, the state is left as it is.
+				if(hold == false && currentPopup == null && popupQueue.Count > 0) {
 					Advance();
 				}
 			}
@@ -51,6 +51,10 @@ public class SimplePopupController : MonoBehaviour {
 	public void PopupFinished(IPopup popup) {
 		// Finish calls from a popup that is not current are ignored.
 		if(currentPopup != popup) return;
+		if(hold && popupQueue.Count > 0) {
+			currentPopup = null;
+			return;
+		}
 		Advance();
 	}
 
