@@ -19,7 +19,7 @@ public class SpinTransform : MonoBehaviour
   void Update()
   {
     // Uses scaled time, so the spin stops when time scale is 0.
-    rotation *= Quaternion.Euler(spin * Time.deltaTime);
+    rotation = space == Space.World ? Quaternion.Euler(spin * Time.deltaTime) * rotation : rotation * Quaternion.Euler(spin * Time.deltaTime);
 
     if (space == Space.World)
     {
