@@ -47,6 +47,7 @@ public class StoreSaveData
     /// </summary>
     public void Save(StoreData storeData, Department department)
     {
+        this.department = department;
         StoreData.StoreDepartmentData storeDepartmentData = storeData.GetDepartmentData(department);
 
         AddStoreSectionInfos(storeDepartmentData.frontSections);
