@@ -19,7 +19,7 @@ public class ToggleMessage : MonoBehaviour {
 	private Toggle toggle;
 
 	/// <summary>
-	/// Starts false, so a toggle that is off at start fires nothing until it first turns on.
+	/// Synced with the toggle in Awake, so only real changes fire events.
 	/// </summary>
 	private bool isOn;
 
@@ -31,6 +31,7 @@ public class ToggleMessage : MonoBehaviour {
 	}
 
 	private void Awake() {
+		isOn = toggle.isOn;
 		toggle.onValueChanged.AddListener(OnToggle);
 	}
 
