@@ -74,6 +74,8 @@ public class TutorialPopup : MonoBehaviour, IPopup
             return;
         }
 
+        ableToCloseTime = float.PositiveInfinity;  // Drop further close calls until the popup opens again
+
         if (null != autoCloseRoutine)
         {
             StopCoroutine(autoCloseRoutine);
