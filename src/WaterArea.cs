@@ -33,16 +33,21 @@ public class WaterArea : MonoBehaviour
     public InteractableArea InteractableArea { get { return interactableArea; } }
 
     /// <summary>
-    /// Keeps drawing sections at random until one's walk point lies within distanceSq of position;
-    /// distanceSq is the squared distance.
+    /// Picks a section at random among those whose walk point lies within distanceSq of position,
+    /// or null if none does; distanceSq is the squared distance.
     /// </summary>
     public StoreSection GetRandomSection(Vector3 position, float distanceSq)
     {
         StoreSection section = null;
-        do
+        int found = 0;
+        foreach (var candidate in sections)
         {
-            section = sections[Random.Range(0, sections.Length)];
-        } while (MathUtil.DistanceSq(position, section.InteractableObject.WalkTransform.position) > distanceSq);
+            if (MathUtil.DistanceSq(position, candidate.InteractableObject.WalkTransform.position) <= distanceSq &&
+                Random.Range(0, ++found) == 0)
+            {
+                section = candidate;
+            }
+        }
 
         return section;
     }
