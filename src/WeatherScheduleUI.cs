@@ -24,9 +24,9 @@ public class WeatherScheduleUI : SimplePopup
         var gameProfile = Singleton<GameController>.Instance.GameProfile;
         WeatherData data = gameProfile.weatherData;
 
-        // profile.day is 1-based; day 1 maps to workDays[0]. The clamp's upper bound equals the
-        // array length, and workDays holds indexes into FullDayNames.
-        var dayIndex = Mathf.Clamp(gameProfile.day - 1, 0, FullDayNames.Length);
+        // profile.day is 1-based; day 1 maps to workDays[0]. The clamp's upper bound is the
+        // last index of workDays, which holds indexes into FullDayNames.
+        var dayIndex = Mathf.Clamp(gameProfile.day - 1, 0, Singleton<GameController>.Instance.DepartmentProperties.workDays.Length - 1);
         dayText.text = FullDayNames[Singleton<GameController>.Instance.DepartmentProperties.workDays[dayIndex]];
 
         var timeData = data.timeData;
