@@ -1056,18 +1056,22 @@ public class GameSceneManager : BaseSceneManager<GameSceneManager> {
 		return null;	
 	}
 
+	/// <summary>
+	/// Picks a section at random among those whose walk point lies within maxDistSq of pos, or null
+	/// if none does.
+	/// </summary>
 	public StoreSection GetRandomStoreSectionClose(Vector3 pos, float maxDistSq) {
-		if (null != sections && sections.Length > 0) {
-			StoreSection section = null;
-			float distSq = 0;
-			do {
-				section = sections[UnityEngine.Random.Range(0, sections.Length)];
-				distSq = MathUtil.DistanceSq(pos, section.InteractableObject.WalkTransform.position);
-			} while (distSq > maxDistSq);
-
-			return section;
+		StoreSection section = null;
+		if (null != sections) {
+			int found = 0;
+			foreach (var candidate in sections) {
+				if (MathUtil.DistanceSq(pos, candidate.InteractableObject.WalkTransform.position) <= maxDistSq &&
+					UnityEngine.Random.Range(0, ++found) == 0) {
+					section = candidate;
+				}
+			}
 		}
-		return null;	
+		return section;
 	}
 
 	public StoreSection GetStoreSection(string id) {
