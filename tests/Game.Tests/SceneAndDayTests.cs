@@ -22,7 +22,7 @@ public class SceneAndDayTests : GameTest
         Game.GoToGame();
         Assert.True(Game.LoadingScreen.gameObject.activeSelf);
         GameHost.Run(1);
-        // The target scene is set before the screen starts the load (issue 8 #6).
+        // The target scene is set before the screen starts the load.
         Assert.Equal("grocery_dry_goods", SceneManager.GetActiveScene().name);
         Assert.True(Game.LoadingScreen.gameObject.activeSelf);
         GameHost.Run(60);

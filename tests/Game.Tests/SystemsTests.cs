@@ -219,7 +219,7 @@ public class SystemsTests : GameTest
         Assert.Equal(string.Format("{0:N0}", 1000), text.text);
     }
 
-    // Rules of the game's own classes (issue 3).
+    // Rules of the game's own classes.
 
     [Fact]
     public void EventsReachOnlyTheirListenersUntilRemoved()

@@ -3,12 +3,12 @@ using UnityEngine;
 using Object = UnityEngine.Object;
 
 /// <summary>
-/// Job 13, the store's daily tasks (fill-outs, price changes, section work, scan features, cap bins,
+/// The store's daily tasks (fill-outs, price changes, section work, scan features, cap bins,
 /// stock picks, inventory overstock back and front, go-backs): each from its indicator through its
 /// handheld screen to the finish that clears its flag and counts its scores and progress; and the
 /// rules they rest on (the task sequence, score clamping, the day's plan and its budget).
 /// </summary>
-public class TaskTests : GameTest
+public partial class TaskTests : GameTest
 {
     static GameProperties.DepartmentTaskScores Scores => Game.GetTaskScores();
     static int Sales => Profile.salesScore.WholeScore;
@@ -113,7 +113,7 @@ public class TaskTests : GameTest
         Assert.False(section.NeedsStock);
         Assert.False(Game.CartData.HasItems);
         Assert.Equal(1, Profile.stockPicksProgress.current);
-        // A correct pick adds the stock picks sales score to sales (issue 8 #1).
+        // A correct pick adds the stock picks sales score to sales.
         Assert.Equal(sales + Scores.stockPicksSalesScore, Sales);
         Assert.Equal(osca + Scores.stockPicksOscaScore, Osca);
     }

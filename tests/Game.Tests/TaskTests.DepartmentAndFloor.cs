@@ -2,10 +2,10 @@ using ObleDor.Data;
 using UnityEngine;
 
 /// <summary>
-/// Job 13, the daily tasks of the garden and electronics kinds, ASM notes, sales-floor tasks, the
+/// The daily tasks of the garden and electronics kinds, ASM notes, sales-floor tasks, the
 /// register, merchandising and the cap supervisor: each from its indicator or screen to its finish.
 /// </summary>
-public class TaskTests2 : GameTest
+public partial class TaskTests
 {
     [Fact]
     public void ProcessCvpFromTheSectionIndicatorClearsTheFlagAndScores()
