@@ -146,9 +146,10 @@ public class HandleOverstockHandheldScreen : HandheldScreen
 		gameController.GameProfile.overstockCarts.Remove(cartData);
 		gameController.EventManager.SendEvent("ctc");
 		gameSceneManager.CurrentPlayerTask = DailyTaskType.INVALID;
-		// Returning to the bin always counts as incorrect, and unlike Finished it does not call
+		// An overstocked cart should have been binned in the back room, so returning it to the bin
+		// from the floor always counts as incorrect; unlike Finished it does not call
 		// HandleOutOfSequence.
-		gameController.FinishedTask(DailyTaskType.InventoryOverstock, false, true, true, false); ;
+		gameController.FinishedTask(DailyTaskType.InventoryOverstock, false, true, true, false);
 		section.CheckIndicator();
 	}
 
