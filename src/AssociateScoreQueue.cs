@@ -35,11 +35,11 @@ public class AssociateScoreQueue : BaseScoreQueue
     #endregion
 
     /// <summary>
-    /// Skill XP events fire for every associate; this queue reacts only to its own id.
+    /// Skill XP events fire for every associate; this queue reacts only to its own id's level ups.
     /// </summary>
     private void OnSkillXpEvent(AssociateSkillXpEvent ev)
     {
-        if (associateId == ev.associate.guid)
+        if (associateId == ev.associate.guid && ev.levelup)
         {
             Enqueue(skillUpPrefab, 1f, ScoreType.Invalid);
         }

@@ -28,10 +28,10 @@ public class BaseMainMenuUI : State
 
     protected override void OnEnter()
     {
-        // The trigger is set before activating, so the animator receives Enter.
-        PlayAnimationTrigger(EnterId);
-
+        // The object is activated first: an inactive animator ignores the Enter trigger.
         gameObject.SetActive(true);
+
+        PlayAnimationTrigger(EnterId);
     }
 
     protected override void OnExit()

@@ -147,6 +147,8 @@ public abstract class DepartmentJob : MonoBehaviour
                 allowPriceChangeSections.Add(storeSectionInfo);
             }
         }
+        // The minimum is capped by the eligible sections, so the pick loop below always finds one.
+        priceChangeCount = Mathf.Min(priceChangeCount, allowPriceChangeSections.Count);
 
 
         // Section Work
@@ -183,6 +185,8 @@ public abstract class DepartmentJob : MonoBehaviour
                 }
             }
         }
+        // The minimum is capped by the plants still free, so AddProcessCvpTasks always finds one.
+        processCvpCount = Mathf.Min(processCvpCount, plantSectionsCount - plantsNeedingProcessCount);
 
         // Reset the overstock up
         gameProfile.overstockCarts.Clear();

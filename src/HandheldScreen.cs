@@ -92,24 +92,21 @@ public abstract class HandheldScreen : MonoBehaviour
 
 	public void MovePlayerToAndAct(IInteractable target, System.Action onMovementComplete, PlayerCharacterSpeed speed)
 	{
-		if (GameSceneManager.Instance.Player.Move(target, onMovementComplete, true))
+		// ResetSpeed is part of the callback Move receives, so the speed falls back when the move ends.
+		if (GameSceneManager.Instance.Player.Move(target, onMovementComplete + GameSceneManager.Instance.PlayerCharacter.ResetSpeed, true))
 		{
 			PlayerCharacter player = GameSceneManager.Instance.PlayerCharacter;
 			player.SetSpeed(speed);
-			// This adds ResetSpeed to the local delegate only after Move has already been handed
-			// the original one, so the reset is not part of the callback Move received.
-			onMovementComplete += player.ResetSpeed;
 			Close();
 		}
 	}
 
 	public void MovePlayerToAndAct(Vector3 position, System.Action onMovementComplete, PlayerCharacterSpeed speed)
 	{
-		if (GameSceneManager.Instance.Player.Move(position, onMovementComplete, true))
+		if (GameSceneManager.Instance.Player.Move(position, onMovementComplete + GameSceneManager.Instance.PlayerCharacter.ResetSpeed, true))
 		{
 			PlayerCharacter player = GameSceneManager.Instance.PlayerCharacter;
 			player.SetSpeed(speed);
-			onMovementComplete += player.ResetSpeed;
 			Close();
 		}
 	}

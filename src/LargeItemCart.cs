@@ -102,10 +102,10 @@ public class LargeItemCart : MonoBehaviour {
         if(this.character == character) {
             return;
         }
-        this.character = character;
         if(null == character) {
             Unequip();
         } else {
+            this.character = character;
             if(null != obstacle) {
                 obstacle.enabled = false;
             }

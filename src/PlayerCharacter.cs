@@ -401,11 +401,10 @@ public class PlayerCharacter : WorkingCharacter
     {
         // The speed is applied only when the base Move accepted the target. A failed move keeps
         // the current speed.
-        bool success = Move(target, onMovementComplete);
+        bool success = Move(target, onMovementComplete + ResetSpeed);
         if (success)
         {
             SetSpeed( speed );
-            onMovementComplete += ResetSpeed;
         }
 
         return success;
@@ -421,11 +420,10 @@ public class PlayerCharacter : WorkingCharacter
     /// <returns></returns>
     public bool Move(Vector3 position, System.Action onMovementComplete, PlayerCharacterSpeed speed)
     {
-        bool success = Move(position, onMovementComplete);
+        bool success = Move(position, onMovementComplete + ResetSpeed);
         if (success)
         {
             SetSpeed( speed );
-            onMovementComplete += ResetSpeed;
         }
 
         return success;

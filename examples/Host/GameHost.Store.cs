@@ -95,6 +95,8 @@ public static partial class GameHost
         Place<DayStartSpawnPoint>(root, Vector3.zero);
         Place<GoBacksHandler>(root, new Vector3(-1f, 0f, -3f), ("department", department));
         Set(Place<AssociateRoamArea>(root, Vector3.zero), "areas", new[] { new Bounds(new Vector3(0f, 0f, 2f), new Vector3(16f, 0f, 12f)) });
+        // The UI that shows each associate's skill ups over them.
+        Place<AssociateScoreQueueCreator>(root, Vector3.zero);
         if (department == Department.LawnGarden)
         {
             Place<PatioHandler>(root, new Vector3(-8f, 0f, 9f));

@@ -38,10 +38,11 @@ namespace UnityEngine
             return (int)~crc;
         }
 
-        public void SetBool(string name, bool value) => parameters[StringToHash(name)] = value;
-        public void SetBool(int id, bool value) => parameters[id] = value;
-        public void SetTrigger(string name) => parameters[StringToHash(name)] = true;
-        public void SetTrigger(int id) => parameters[id] = true;
+        // As in Unity, an animator that is not active and enabled ignores what it is set.
+        public void SetBool(string name, bool value) => SetBool(StringToHash(name), value);
+        public void SetBool(int id, bool value) { if (enabled && gameObject.activeInHierarchy) parameters[id] = value; }
+        public void SetTrigger(string name) => SetBool(StringToHash(name), true);
+        public void SetTrigger(int id) => SetBool(id, true);
 
         // GetBool reads triggers too; a trigger stays set, since no transition consumes it.
         public bool GetBool(int id) => parameters.TryGetValue(id, out var v) && v is bool b && b;

@@ -25,6 +25,14 @@ public class MenuAndSaveTests : GameTest
         menu.StartGame();
         GameHost.Run(30);
         Assert.Equal(BaseMainMenuUI.CharacterCreatorState, menu.StateController.CurrentStateName);
+
+        // Back in the menu, which its exit deactivated, its Enter animation plays again.
+        var animator = Get<Animator>(menu, "animator");
+        animator.Rebind();
+        Find<CharacterCreateUI>().TransitionToState(BaseMainMenuUI.MainMenuState);
+        GameHost.Run(30);
+        Assert.Equal(BaseMainMenuUI.MainMenuState, menu.StateController.CurrentStateName);
+        Assert.True(animator.GetBool(BaseMainMenuUI.EnterId));
     }
 
     [Fact]

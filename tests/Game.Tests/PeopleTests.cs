@@ -55,6 +55,13 @@ public class PeopleTests : GameTest
         store.Associates[0].TrainingHandler.FinishTask(skill);
         Assert.Equal(2, trainee.GetSkillLevel(skill));
         Assert.Null(trainer.traineeId);
+
+        // Only the level up shows over the trainee, not XP that leaves the level as it is.
+        store.Associates[0].TrainingHandler.ForceAdvancement(skill);
+        GameHost.Run(90);
+        Assert.Equal(2, trainee.GetSkillLevel(skill));
+        var queue = UnityEngine.Object.FindObjectsOfType<AssociateScoreQueue>().Single(q => Get<string>(q, "associateId") == trainee.guid);
+        Assert.Single(queue.GetComponentsInChildren<PlayerScoreItem>());
     }
 
     [Theory]

@@ -154,6 +154,18 @@ public class SceneAndDayTests : GameTest
     }
 
     [Fact]
+    public void DayPlansNoMorePriceChangesOrCvpsThanSectionsAreFree()
+    {
+        Boot();
+        var tasks = GameProperties.Instance.departmentProperties[Department.LawnGarden].dailyTasks[0];
+        tasks.priceChanges.min = tasks.processCvp.min = 10;
+        Game.StartNewGame(null, Department.LawnGarden, true);
+        var data = Game.GetDepartmentData();
+        Assert.Equal(data.frontSections.Count, Profile.priceChangesProgress.max);
+        Assert.Equal(data.plants.Count, Profile.processCvpProgress.max);
+    }
+
+    [Fact]
     public void DayStartPenaltyIsTheFlatAmountPlusAShareOfCarriedOverWork()
     {
         Boot();
