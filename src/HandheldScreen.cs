@@ -93,9 +93,9 @@ public abstract class HandheldScreen : MonoBehaviour
 	public void MovePlayerToAndAct(IInteractable target, System.Action onMovementComplete, PlayerCharacterSpeed speed)
 	{
 		// ResetSpeed is part of the callback Move receives, so the speed falls back when the move ends.
-		if (GameSceneManager.Instance.Player.Move(target, onMovementComplete + GameSceneManager.Instance.PlayerCharacter.ResetSpeed, true))
+		PlayerCharacter player = GameSceneManager.Instance.PlayerCharacter;
+		if (GameSceneManager.Instance.Player.Move(target, onMovementComplete + player.ResetSpeed, true))
 		{
-			PlayerCharacter player = GameSceneManager.Instance.PlayerCharacter;
 			player.SetSpeed(speed);
 			Close();
 		}
@@ -103,9 +103,9 @@ public abstract class HandheldScreen : MonoBehaviour
 
 	public void MovePlayerToAndAct(Vector3 position, System.Action onMovementComplete, PlayerCharacterSpeed speed)
 	{
-		if (GameSceneManager.Instance.Player.Move(position, onMovementComplete + GameSceneManager.Instance.PlayerCharacter.ResetSpeed, true))
+		PlayerCharacter player = GameSceneManager.Instance.PlayerCharacter;
+		if (GameSceneManager.Instance.Player.Move(position, onMovementComplete + player.ResetSpeed, true))
 		{
-			PlayerCharacter player = GameSceneManager.Instance.PlayerCharacter;
 			player.SetSpeed(speed);
 			Close();
 		}
